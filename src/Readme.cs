@@ -1,0 +1,19 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Asset holding an icon, a title, and sections of heading, text and link.
+/// </summary>
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+    public Section[] sections;
+    public bool loadedLayout;
+
+    [Serializable]
+    public class Section
+    {
+        public string heading, text, linkText, url;
+    }
+}
