@@ -115,5 +115,6 @@ public class AdjustPositionAndRotate : MonoBehaviour
     public void Adjust()
     {
         Debug.Log("AdjustPositionAndRotate: Adjust called");
+        adjusting = true;
     }
 }
