@@ -44,15 +44,8 @@ namespace UnityEngine
         public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 
         // World box of a local box under this transform.
-        internal Bounds WorldBox(Vector3 center, Vector3 size)
-        {
-            Vector3 half = Vector3.Scale(size * 0.5f, transform.lossyScale);
-            Quaternion r = transform.rotation;
-            Vector3 ax = r * new Vector3(half.x, 0f, 0f), ay = r * new Vector3(0f, half.y, 0f), az = r * new Vector3(0f, 0f, half.z);
-            var extents = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
-                Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            return new Bounds(transform.TransformPoint(center), extents * 2f);
-        }
+        internal Bounds WorldBox(Vector3 center, Vector3 size) =>
+            Physics.Box(transform.TransformPoint(center), Vector3.Scale(size * 0.5f, transform.lossyScale), transform.rotation);
     }
 
     public class BoxCollider : Collider
@@ -191,13 +184,19 @@ namespace UnityEngine
             return list;
         }
 
+        // The axis-aligned box around a turned box.
+        internal static Bounds Box(Vector3 center, Vector3 half, Quaternion r)
+        {
+            Vector3 ax = r * new Vector3(half.x, 0f, 0f), ay = r * new Vector3(0f, half.y, 0f), az = r * new Vector3(0f, 0f, half.z);
+            var extents = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
+                Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            return new Bounds(center, extents * 2f);
+        }
+
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask,
             QueryTriggerInteraction queryTriggerInteraction)
         {
-            Vector3 ax = orientation * new Vector3(halfExtents.x, 0f, 0f), ay = orientation * new Vector3(0f, halfExtents.y, 0f),
-                az = orientation * new Vector3(0f, 0f, halfExtents.z);
-            var box = new Bounds(center, new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
-                Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z)) * 2f);
+            Bounds box = Box(center, halfExtents, orientation);
             var found = new List<Collider>();
             foreach (Collider c in Colliders())
             {
