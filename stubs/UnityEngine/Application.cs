@@ -7,8 +7,11 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static string persistentDataPath { get; } =
+        static readonly string dataPath =
             Path.Combine(Path.GetTempPath(), "unity-stand-in", System.Environment.ProcessId.ToString());
+
+        // The folder always exists in a player, so it is made again after Host.Reset empties it.
+        public static string persistentDataPath => Directory.CreateDirectory(dataPath).FullName;
     }
 
     public static class Screen
