@@ -43,13 +43,13 @@ public class CriOneShotDontDestroy : MonoBehaviour
     private IEnumerator WaitEndThenDestroy()
     {
         float t = 0f;
-        // fallbackLifetime caps the wait in case the status never reports Stop; unscaled time
+        // fallbackLifetime caps the wait in case the status never reports the end; unscaled time
         // keeps this working while timeScale is 0.
         while (t < fallbackLifetime)
         {
             t += Time.unscaledDeltaTime;
             // 停止したら終了
-            if (source.status == CriAtomSourceBase.Status.Stop)
+            if (source.status == CriAtomSourceBase.Status.Stop || source.status == CriAtomSourceBase.Status.PlayEnd)
             {
                 break;
             }
