@@ -33,7 +33,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => strings[key] = value;
         public static string GetString(string key) => strings.TryGetValue(key, out string v) ? v : "";
         public static bool HasKey(string key) => strings.ContainsKey(key);
-        public static void DeleteKey(string key) => strings.Remove(key);
 
         public static void Save()
         {

@@ -7,13 +7,9 @@ namespace UnityEngine
     {
         None = 0,
         Return = 13,
-        Escape = 27,
-        Space = 32,
         A = 97,
         D = 100,
-        E = 101,
         Q = 113,
-        S = 115,
         W = 119,
         RightShift = 303,
         LeftShift = 304
@@ -67,7 +63,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => !keysNow.Contains((int)key) && keysBefore.Contains((int)key);
         public static bool GetMouseButton(int button) => buttonsNow.Contains(button);
         public static bool GetMouseButtonDown(int button) => buttonsNow.Contains(button) && !buttonsBefore.Contains(button);
-        public static bool GetMouseButtonUp(int button) => !buttonsNow.Contains(button) && buttonsBefore.Contains(button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
         internal readonly byte[] pixels;
         internal readonly int channels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;

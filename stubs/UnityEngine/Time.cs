@@ -7,7 +7,6 @@ namespace UnityEngine
         static float m_TimeScale = 1f;
 
         public static float time => (float)timeExact;
-        public static float unscaledTime => (float)unscaledTimeExact;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }

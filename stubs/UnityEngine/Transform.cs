@@ -67,8 +67,6 @@ namespace UnityEngine
         }
 
         public Transform root => m_Parent is null ? this : m_Parent.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 TransformPoint(Vector3 position)
@@ -86,15 +84,7 @@ namespace UnityEngine
 
         static float Divide(float a, float b) => b == 0f ? 0f : a / b;
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
         public void Translate(Vector3 translation) => position = position + rotation * translation;
-
-        public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
