@@ -50,7 +50,6 @@ namespace UnityEngine
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => ikPosition[(int)goal] = goalPosition;
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => ikRotation[(int)goal] = goalRotation;
         public float GetIKPositionWeight(AvatarIKGoal goal) => ikPositionWeight[(int)goal];
-        public float GetIKRotationWeight(AvatarIKGoal goal) => ikRotationWeight[(int)goal];
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPosition[(int)goal];
         public Quaternion GetIKRotation(AvatarIKGoal goal) => ikRotation[(int)goal];
 

@@ -14,8 +14,6 @@ namespace UnityEngine
             if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
             return id;
         }
-
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
