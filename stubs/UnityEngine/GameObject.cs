@@ -9,7 +9,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
         internal bool persistent;
-        bool m_Active = true;
+        internal bool m_Active = true; // set without messages while Instantiate builds a copy
 
         public string tag = "Untagged";
         public int layer;
