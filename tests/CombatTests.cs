@@ -261,14 +261,16 @@ public class CombatTests
         Assert.True(H.On(sound) && Mathf.Abs(rb.linearVelocity.y - 100f) < 0.01f);
         Host.Run(1.1f);
         Assert.False(sincere.activeSelf);
-        Host.Run(0.2f);
-        Assert.True(sincere.activeSelf && freeze.gameObject.activeSelf && Time.timeScale == 0);
+        for (int i = 0; i < 30 && !freeze.gameObject.activeSelf; i++) Host.Step();
+        Assert.True(sincere.activeSelf && Time.timeScale == 0);
         var frames = new HashSet<Texture>();
-        for (int i = 0; i < 100 && !black.gameObject.activeSelf; i++)
+        int steps = 0;
+        for (; steps < 100 && !black.gameObject.activeSelf; steps++)
         {
             frames.Add(freeze.texture); Host.Step();
         }
         Assert.Equal(3, frames.Count);
+        Assert.InRange(steps / 60f, 0.45f, 0.6f);  // the frames show for glitchDuration
         foreach (Texture f in frames) Assert.Equal(Screen.width, f.width);
         Host.Run(0.25f);
         Assert.InRange(black.color.a, 0.3f, 0.7f);

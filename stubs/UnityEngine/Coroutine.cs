@@ -28,28 +28,10 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public sealed class WaitForSecondsRealtime : YieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float time;
-        double waitUntil = -1;
+        internal readonly float time;
 
         public WaitForSecondsRealtime(float time) => this.time = time;
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (waitUntil < 0) waitUntil = Time.unscaledTimeExact + time;
-                return Time.unscaledTimeExact + 1e-6 < waitUntil;
-            }
-        }
     }
 }
