@@ -51,6 +51,7 @@ public class Destructible_Bateren : MonoBehaviour,IDamageable
             anim.SetTrigger("die");
             StartCoroutine(GoScene());
             bateren.enabled = false;
+            bateren.StopAllCoroutines();
             cc.enabled = false;
         }
     }

@@ -57,10 +57,18 @@ public class EnemyTests
         b.Slash(); b.Slash2(); b.Slash3();
         foreach (var c in Object.FindObjectsOfType<Count>()) Assert.Equal(2, c.n);
 
+        Host.Set(b, "prayChance", 1f);
+        foreach (string t in new[] { "kamae", "slash", "slash2" }) a.ResetTrigger(t);
+        foreach (CriAtomSource s in sfx) s.Stop();
+        H.Find("Player").transform.position = new Vector3(-4, 0, 0);
         H.Hit(b.GetComponent<Destructible_Bateren>(), 8);
         Assert.True(a.GetBool("die"));
         Assert.False(b.enabled || b.GetComponent<NavMeshAgent>().enabled || b.GetComponent<CharacterController>().enabled);
-        H.FadesTo("Next", 6f);
+        Vector3 facing = b.transform.forward;
+        Host.Run(3f);  // no AI action follows death
+        Assert.False(H.On(sfx[3]) || a.GetBool("kamae") || a.GetBool("slash") || a.GetBool("slash2") || a.GetBool("pray"));
+        Assert.True(b.transform.forward == facing);
+        H.FadesTo("Next", 3f);
     }
 
     [Fact]
