@@ -31,8 +31,8 @@ public class AdjustTimeScale : MonoBehaviour
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0)
         {
-            // Lowered only from 0.2 or above, so the scale bottoms out near 0.1.
-            if (Time.timeScale >= 0.2f)
+            // Lowered only while above 0.15 (0.2 less float rounding), so the scale bottoms out near 0.1.
+            if (Time.timeScale > 0.15f)
             {
                 Time.timeScale = Time.timeScale -= 0.1f;
             }

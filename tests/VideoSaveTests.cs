@@ -196,7 +196,7 @@ public class VideoSaveTests
         new GameObject("T").AddComponent<AdjustTimeScale>();
         Host.SetAxis("Mouse ScrollWheel", -1f);
         Host.Run(0.5f);
-        Assert.InRange(Time.timeScale, 0.1f, 0.2f);
+        Assert.Equal(0.1f, Time.timeScale, 3);
         Assert.Equal(0.02f * Time.timeScale, Time.fixedDeltaTime);
         Host.SetAxis("Mouse ScrollWheel", 1f);
         Host.Run(0.5f);
