@@ -12,7 +12,6 @@ namespace Unity.Cinemachine
 
     public struct CameraState
     {
-        public Vector3 RawPosition;
         public Quaternion RawOrientation;
     }
 
@@ -38,7 +37,7 @@ namespace Unity.Cinemachine
 
         internal override void HostUpdate()
         {
-            var state = new CameraState { RawPosition = transform.position, RawOrientation = transform.rotation };
+            var state = new CameraState { RawOrientation = transform.rotation };
             CinemachineExtension[] extensions = GetComponents<CinemachineExtension>();
             for (var stage = CinemachineCore.Stage.Body; stage <= CinemachineCore.Stage.Finalize; stage++)
             {

@@ -22,7 +22,7 @@ namespace CriWare
 
     public abstract class CriAtomSourceBase : MonoBehaviour
     {
-        public enum Status { Stop = 0, Prep = 1, Playing = 2, PlayEnd = 3, Error = 4 }
+        public enum Status { Stop, Prep, Playing, PlayEnd }
 
         public abstract CriAtomExPlayback Play();
     }

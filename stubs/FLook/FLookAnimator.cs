@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace FIMSpace.FLook
 {
-    public partial class FLookAnimator : MonoBehaviour
+    public class FLookAnimator : MonoBehaviour
     {
         public Transform ObjectToFollow;
     }

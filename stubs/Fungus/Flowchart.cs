@@ -7,14 +7,14 @@ namespace Fungus
     public class Flowchart : MonoBehaviour
     {
         /// <summary>Starts the named block; false when there is none or it already runs.</summary>
-        public virtual bool ExecuteBlock(string blockName)
+        public bool ExecuteBlock(string blockName)
         {
             Block block = FindBlock(blockName);
             return block != null && block.Execute();
         }
 
         /// <summary>Starts this flowchart's blocks that answer the message (their Message Received handler).</summary>
-        public virtual void SendFungusMessage(string messageName)
+        public void SendFungusMessage(string messageName)
         {
             foreach (Block block in GetComponents<Block>())
             {
@@ -28,7 +28,7 @@ namespace Fungus
             foreach (Flowchart flowchart in FindObjectsOfType<Flowchart>()) flowchart.SendFungusMessage(messageName);
         }
 
-        public virtual bool HasExecutingBlocks()
+        public bool HasExecutingBlocks()
         {
             foreach (Block block in GetComponents<Block>())
             {
@@ -37,7 +37,7 @@ namespace Fungus
             return false;
         }
 
-        public virtual Block FindBlock(string blockName)
+        public Block FindBlock(string blockName)
         {
             foreach (Block block in GetComponents<Block>())
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Fungus
 {
-    public enum WriterState { Invalid, Start = 1, Pause = 2, Resume, End }
+    public enum WriterState { Start, Pause }
 
     public class Writer : MonoBehaviour
     {

@@ -6,25 +6,22 @@ namespace UnityEngine
 {
     public enum AvatarIKGoal
     {
-        LeftFoot = 0,
-        RightFoot = 1,
-        LeftHand = 2,
-        RightHand = 3
+        LeftHand,
+        RightHand
     }
 
     public enum HumanBodyBones
     {
-        Hips = 0,
-        LeftUpperLeg = 1,
-        RightUpperLeg = 2
+        LeftUpperLeg,
+        RightUpperLeg
     }
 
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
-        readonly Vector3[] ikPosition = new Vector3[4];
-        readonly Quaternion[] ikRotation = new Quaternion[4];
-        readonly float[] ikPositionWeight = new float[4], ikRotationWeight = new float[4];
+        readonly Vector3[] ikPosition = new Vector3[2];
+        readonly Quaternion[] ikRotation = new Quaternion[2];
+        readonly float[] ikPositionWeight = new float[2], ikRotationWeight = new float[2];
 
         public float speed { get; set; } = 1f;
 

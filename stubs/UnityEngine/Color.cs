@@ -19,7 +19,7 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color blue => new Color(0f, 0f, 1f, 1f);
-        public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
+        public static Color yellow => new Color(1f, 235f / 255f, 4f / 255f, 1f);
         public static Color magenta => new Color(1f, 0f, 1f, 1f);
 
         public static Color Lerp(Color a, Color b, float t)
@@ -55,7 +55,6 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
@@ -88,11 +87,7 @@ namespace UnityEngine
     {
         int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
+        public int value => m_Mask;
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };

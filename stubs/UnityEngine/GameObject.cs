@@ -26,7 +26,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public bool activeSelf => m_Active;
 
@@ -120,8 +119,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         // Calls the named method on every behaviour of this object, as Unity's SendMessage does.
         public void SendMessage(string methodName, object value)

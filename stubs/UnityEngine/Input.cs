@@ -5,14 +5,13 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        A = 97,
-        D = 100,
-        Q = 113,
-        W = 119,
-        RightShift = 303,
-        LeftShift = 304
+        Return,
+        A,
+        D,
+        Q,
+        W,
+        RightShift,
+        LeftShift
     }
 
     public static class Input

@@ -5,10 +5,10 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = 3.14159274F;
+        public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 57.29578f;
-        public const float Epsilon = 1.401298E-45f;
+        public const float Rad2Deg = 180f / PI;
+        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
         public static float Sin(float f) => (float)Math.Sin(f);

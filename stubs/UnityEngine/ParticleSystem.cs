@@ -16,7 +16,6 @@ namespace UnityEngine
         // Plays from the start, as with Unity's default Play On Awake.
         public bool isPlaying { get; private set; } = true;
 
-        public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
 
         public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)

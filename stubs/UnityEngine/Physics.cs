@@ -14,9 +14,8 @@ namespace UnityEngine
 
     public enum QueryTriggerInteraction
     {
-        UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
+        Ignore,
+        Collide
     }
 
     public class Collider : Component
@@ -70,30 +69,8 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        [SerializeField] Vector3 m_Center = new Vector3(0f, 1f, 0f);
-        [SerializeField] float m_Radius = 0.5f;
-        [SerializeField] float m_Height = 2f;
-
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
-
-        public float radius
-        {
-            get => m_Radius;
-            set => m_Radius = value;
-        }
-
-        public float height
-        {
-            get => m_Height;
-            set => m_Height = value;
-        }
-
-        public override Bounds bounds =>
-            WorldBox(m_Center, new Vector3(m_Radius * 2f, Math.Max(m_Height, m_Radius * 2f), m_Radius * 2f));
+        // Unity's default capsule (radius 0.5, height 2, centre 1 up) as a box.
+        public override Bounds bounds => WorldBox(new Vector3(0f, 1f, 0f), new Vector3(1f, 2f, 1f));
 
         // Moves the transform; a solid collider then overlapped gets OnControllerColliderHit sent here.
         public void Move(Vector3 motion)
@@ -103,7 +80,7 @@ namespace UnityEngine
             foreach (Collider other in Physics.Colliders())
             {
                 if (other.isTrigger || other.gameObject == gameObject || !other.bounds.Intersects(bounds)) continue;
-                var hit = new ControllerColliderHit { collider = other, moveDirection = motion.normalized, controller = this };
+                var hit = new ControllerColliderHit { collider = other, moveDirection = motion.normalized };
                 gameObject.SendMessage("OnControllerColliderHit", hit);
             }
         }
@@ -111,23 +88,14 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public class Rigidbody : Component
     {
-        [SerializeField] float m_Mass = 1f;
         [SerializeField] bool m_IsKinematic;
         [SerializeField] bool m_UseGravity = true;
-
-        public float mass
-        {
-            get => m_Mass;
-            set => m_Mass = value;
-        }
 
         public bool isKinematic
         {
@@ -144,11 +112,11 @@ namespace UnityEngine
         public Vector3 linearVelocity { get; set; }
         public Vector3 angularVelocity { get; set; }
 
-        // A kinematic body takes no force, as in Unity.
+        // A kinematic body takes no force, as in Unity; the mass is Unity's default of 1.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (m_IsKinematic) return;
-            linearVelocity = linearVelocity + force * ((mode == ForceMode.Impulse ? 1f : Time.deltaTime) / m_Mass);
+            linearVelocity = linearVelocity + force * (mode == ForceMode.Impulse ? 1f : Time.deltaTime);
         }
 
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) =>

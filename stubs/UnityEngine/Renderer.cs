@@ -56,26 +56,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] Material m_Material;
         bool m_Instanced;
         readonly Dictionary<int, Color> blockColors = new Dictionary<int, Color>();
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
-
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set
-            {
-                m_Material = value;
-                m_Instanced = false;
-            }
-        }
 
         // This renderer's own copy of its shared material, made on first access.
         public Material material

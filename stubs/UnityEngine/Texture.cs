@@ -8,8 +8,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
-        RGBA32 = 4
+        RGB24
     }
 
     public class Texture : Object
@@ -29,15 +28,14 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
+        // Three bytes a pixel, as RGB24, the one format used.
         internal readonly byte[] pixels;
-        internal readonly int channels;
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            channels = textureFormat == TextureFormat.RGB24 ? 3 : 4;
-            pixels = new byte[width * height * channels];
+            pixels = new byte[width * height * 3];
         }
 
         // Reads the (blank) screen into this texture.
@@ -47,9 +45,7 @@ namespace UnityEngine
             {
                 for (int x = 0; x < (int)source.width && destX + x < width; x++)
                 {
-                    int i = ((destY + y) * width + destX + x) * channels;
-                    Array.Clear(pixels, i, channels);
-                    if (channels == 4) pixels[i + 3] = 255;
+                    Array.Clear(pixels, ((destY + y) * width + destX + x) * 3, 3);
                 }
             }
         }
@@ -67,12 +63,12 @@ namespace UnityEngine
             WriteInt(header, 0, tex.width);
             WriteInt(header, 4, tex.height);
             header[8] = 8;
-            header[9] = (byte)(tex.channels == 3 ? 2 : 6);
+            header[9] = 2;
             Chunk(png, "IHDR", header);
 
             // Rows top to bottom, each with filter byte 0; Unity's rows run bottom to top.
             var raw = new MemoryStream();
-            int stride = tex.width * tex.channels;
+            int stride = tex.width * 3;
             using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
             {
                 for (int y = tex.height - 1; y >= 0; y--)

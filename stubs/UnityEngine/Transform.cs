@@ -44,27 +44,14 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
+        public Vector3 localEulerAngles => m_LocalRotation.eulerAngles;
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
-        public Transform parent
-        {
-            get => m_Parent;
-            set => SetParent(value);
-        }
+        public Transform parent => m_Parent;
 
         public Transform root => m_Parent is null ? this : m_Parent.root;
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();

@@ -27,7 +27,6 @@ namespace UnityEngine.Video
         }
 
         public bool isPlaying => m_Playing;
-        public bool isPrepared => m_Prepared;
         public long frame => m_Frame;
         public ulong frameCount => m_FrameCount;
         public RenderTexture targetTexture => m_TargetTexture;

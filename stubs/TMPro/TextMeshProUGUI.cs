@@ -1,17 +1,17 @@
-// Part of the Unity engine stand-in: TextMeshPro's text components. Nothing is laid out or drawn;
-// they keep their text, colour and font material.
+// Part of the Unity engine stand-in: TextMeshPro's UI text component. Nothing is laid out or drawn;
+// it keeps its text, colour and font material.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : Graphic
+    public class TextMeshProUGUI : Graphic
     {
         [SerializeField] string m_text = "";
         [SerializeField] Material m_sharedMaterial;
         bool m_Instanced;
 
-        public virtual string text
+        public string text
         {
             get => m_text;
             set => m_text = value;
@@ -30,7 +30,7 @@ namespace TMPro
         }
 
         // This text's own copy of its font's material, made on first access.
-        public virtual Material fontMaterial
+        public Material fontMaterial
         {
             get
             {
@@ -39,9 +39,5 @@ namespace TMPro
                 return m_sharedMaterial;
             }
         }
-    }
-
-    public class TextMeshProUGUI : TMP_Text
-    {
     }
 }
