@@ -25,7 +25,8 @@ public class CharacterRotate : MonoBehaviour
 
         Quaternion from = transform.rotation;
         Quaternion to = Quaternion.LookRotation(dir);
-        for (float t = 0f; t < duration; )
+        float t = 0f;
+        while (t < duration)
         {
             t += Time.deltaTime;
             transform.rotation = Quaternion.Slerp(from, to, t / duration);

@@ -11,8 +11,6 @@ public class HomingEnemy : MonoBehaviour
     [SerializeField] private float speed = 8f;
     [SerializeField] private float turnSpeed = 180f; // 度/秒
 
-    private bool reversed = false;
-
     void Update()
     {
         if (target == null) return;
@@ -28,10 +26,6 @@ public class HomingEnemy : MonoBehaviour
 
     public void ReverseAimTarget()
     {
-        // 2回目以降は何もしない
-        if (reversed) return;
-
-        reversed = true;
         target = launcher;
     }
 }
