@@ -13,23 +13,6 @@ public class CameraTests
         return Scene.Player(at);
     }
 
-    static GameObject Zone(string n, Vector3 at)
-    {
-        var z = Scene.Off(n, at);
-        Scene.Add<BoxCollider>(z, ("m_IsTrigger", true), ("m_Size", Vector3.one * 2f));
-        return z;
-    }
-
-    static Transform T(Vector3 at, float yaw)
-    {
-        var t = new GameObject("T").transform;
-        t.position = at;
-        t.rotation = Quaternion.Euler(0, yaw, 0);
-        return t;
-    }
-
-    static void Near(Vector3 a, Vector3 b) => Assert.True(Vector3.Distance(a, b) < 1e-3f, a + " vs " + b);
-
     [Fact]
     public void K1_TriggerMovesCameraAfterDelay()
     {
@@ -38,19 +21,19 @@ public class CameraTests
         var cam = Scene.Off("Cam");
         var snd = cam.AddComponent<CriAtomSource>();
         Scene.Add<CameraMover>(cam, ("atomSource", snd));
-        Transform to = T(new Vector3(0, 5, 10), 90);
-        var trig = Zone("Trig", Vector3.up);
+        Transform to = Scene.T(0, 5, 10, 90);
+        var trig = Scene.Zone("Trig", Vector3.up);
         Scene.Add<CameraMoveTrigger>(trig, ("cameraTarget", to));
         cam.SetActive(true);
         trig.SetActive(true);
         var p = P(Vector3.zero);
         Host.Run(0.3f);
-        Near(Vector3.zero, cam.transform.position);
+        Scene.Near(Vector3.zero, cam.transform.position);
         p.transform.position = Vector3.right * 9;
         Host.Step();
         p.transform.position = Vector3.zero;
         Host.Run(1.1f);
-        Near(to.position, cam.transform.position);
+        Scene.Near(to.position, cam.transform.position);
         Assert.True(Quaternion.Angle(to.rotation, cam.transform.rotation) < 0.1f);
         Assert.Equal(CriAtomSource.Status.Playing, snd.status);
     }
@@ -65,9 +48,9 @@ public class CameraTests
         Scene.Add<CameraManager>(m, ("cameras", cams));
         var s = Scene.Off("MS");
         Scene.Add<CameraManagerForSincere>(s, ("cameras", scams));
-        var z = Zone("Z", Vector3.up);
+        var z = Scene.Zone("Z", Vector3.up);
         Scene.Add<CameraTrigger>(z, ("cameraIndex", 1));
-        var zs = Zone("ZS", new Vector3(10, 1, 0));
+        var zs = Scene.Zone("ZS", new Vector3(10, 1, 0));
         Scene.Add<CameraTriggerForSincere>(zs, ("cameraIndex", 0));
         foreach (var g in new[] { m, s, z, zs }) g.SetActive(true);
         var p = P(Vector3.zero);
@@ -85,9 +68,9 @@ public class CameraTests
     static (GameObject p, GameObject cam, CriAtomSource snd, CameraZoneManagerForMove m, ITweenCameraMover mv) ZoneScene()
     {
         var cam = Scene.Off("Cam");
-        var mv = Scene.Add<ITweenCameraMover>(cam, ("targets", new[] { T(new Vector3(0, 3, -5), 0), T(new Vector3(10, 3, -5), 90) }));
-        var z0 = Zone("Z0", Vector3.up);
-        var z1 = Zone("Z1", new Vector3(10, 1, 0));
+        var mv = Scene.Add<ITweenCameraMover>(cam, ("targets", new[] { Scene.T(0, 3, -5), Scene.T(10, 3, -5, 90) }));
+        var z0 = Scene.Zone("Z0", Vector3.up);
+        var z1 = Scene.Zone("Z1", new Vector3(10, 1, 0));
         var mo = Scene.Off("M");
         var snd = mo.AddComponent<CriAtomSource>();
         var m = Scene.Add<CameraZoneManagerForMove>(mo, ("colliderZones", new[] { z0.GetComponent<BoxCollider>(), z1.GetComponent<BoxCollider>() }),
@@ -106,7 +89,7 @@ public class CameraTests
         Host.Step();
         p.transform.position = new Vector3(10, 0, 0);
         Host.Run(1.1f);
-        Near(new Vector3(10, 3, -5), cam.transform.position);
+        Scene.Near(new Vector3(10, 3, -5), cam.transform.position);
         Assert.Equal(90f, cam.transform.eulerAngles.y, 1);
         Assert.Equal(CriAtomSource.Status.Playing, snd.status);
     }
@@ -117,7 +100,7 @@ public class CameraTests
         Host.Reset();
         var (p, cam, snd, m, mv) = ZoneScene();
         Host.Run(0.5f);
-        Near(Vector3.zero, cam.transform.position);
+        Scene.Near(Vector3.zero, cam.transform.position);
         Assert.Equal(CriAtomSource.Status.Stop, snd.status);
         p.transform.position = new Vector3(10, 0, 0);
         Host.Run(1.1f);
@@ -130,7 +113,7 @@ public class CameraTests
         Assert.Equal(CriAtomSource.Status.Stop, snd.status);
         p.transform.position = Vector3.zero;
         Host.Run(1.1f);
-        Near(new Vector3(0, 3, -5), cam.transform.position);
+        Scene.Near(new Vector3(0, 3, -5), cam.transform.position);
         string log = Scene.Log(() => { m.SwitchToZone(2); mv.Move(-1, 1f); });
         Assert.Contains("index=2", log);
         Assert.Contains("index=-1", log);
@@ -146,7 +129,7 @@ public class CameraTests
             c[i] = new GameObject("V" + i).AddComponent<CinemachineCamera>();
             c[i].Priority.Value = 5;
         }
-        var z = Zone("Z", Vector3.up);
+        var z = Scene.Zone("Z", Vector3.up);
         Scene.Add<CinemachineZoneSwitcher>(z, ("targetCamera", c[0]), ("otherCameras", c));
         z.SetActive(true);
         P(Vector3.zero);

@@ -25,12 +25,9 @@ class Count : MonoBehaviour
 
 static class H
 {
-    public static CriAtomSource Snd(GameObject go = null) => (go ?? new GameObject("Sound")).AddComponent<CriAtomSource>();
     public static bool On(CriAtomSource s) => s.status == CriAtomSourceBase.Status.Playing;
     public static bool Tr(Component c, string p) => c.GetComponent<Animator>().GetBool(p);
     public static int Hp => GameStateManager.I.playerHp;
-    public static string Now => SM.GetActiveScene().name;
-    public static Flowchart Fc(Block b) => b.GetComponent<Flowchart>();
 
     // A fresh scene with the state keeper and the HUD's life icons.
     public static LifeUI World()
@@ -44,10 +41,6 @@ static class H
         for (int i = 0; i < times; i++) d.TakeDamage(amount, Vector3.zero, by);
     }
 
-    // A block on its own flowchart.
-    public static Block Blk(string name, string message = "") =>
-        Scene.Add<Block>(new GameObject("Flowchart").AddComponent<Flowchart>().gameObject, ("blockName", name), ("message", message));
-
     // A FadeToScene to a registered empty scene; its fade takes 0.1 s.
     public static FadeToScene Fade(string scene)
     {
@@ -59,12 +52,10 @@ static class H
     public static void FadesTo(string scene, float after)
     {
         Host.Run(after - 0.05f);
-        Assert.NotEqual(scene, Now);
+        Assert.NotEqual(scene, Scene.Now);
         Host.Run(0.3f);
-        Assert.Equal(scene, Now);
+        Assert.Equal(scene, Scene.Now);
     }
-
-    public static GameObject Find(string name) => System.Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
 
     // Life icons shown: the active children.
     public static int Shown(LifeUI ui) => ui.GetComponentsInChildren<Transform>().Length - 1;
@@ -105,11 +96,11 @@ public class CombatTests
     {
         var s = Swing();
         s.hitSparkPrefab = Host.Prefab("Spark");
-        s.SwingSound = H.Snd(s.gameObject);
+        s.SwingSound = Scene.Sound(s.gameObject);
         Dummy t = Target<Dummy>(), off = Target<Dummy>(0);
         Host.SetMousePosition(new Vector3(0, 1000, 0)); Click(0.3f);
         Assert.Equal(AlternatingBatSwing.SwingMode.TopSwing, s.swingMode);
-        Assert.True(H.On(s.SwingSound) && H.Find("Spark(Clone)") && off.hits.Count == 0);
+        Assert.True(H.On(s.SwingSound) && Scene.Find("Spark(Clone)") && off.hits.Count == 0);
         var (n, at, by) = Assert.Single(t.hits);
         Assert.True(n == 1 && at == new Vector3(0, 1, 0.7f) && by == s.gameObject);
         Assert.True(s.transform.forward.x < -0.3f);  // yaw +240
@@ -148,7 +139,7 @@ public class CombatTests
 
     static Destructible_torabasami Trap()
     {
-        var go = new GameObject("Trap"); go.AddComponent<Animator>(); H.Snd(go);
+        var go = new GameObject("Trap"); go.AddComponent<Animator>(); Scene.Sound(go);
         return Scene.Add<Destructible_torabasami>(go, ("enemyId", "t1"));
     }
 
@@ -160,20 +151,19 @@ public class CombatTests
         H.Hit(trap, 4);
         Assert.True(trap.hp == 0 && H.Tr(trap, "out") && H.On(trap.atomSource) && GameStateManager.I.IsEnemyKilled("t1"));
 
-        var go = new GameObject("Ladder"); go.AddComponent<Animator>(); H.Snd(go); var rb = go.AddComponent<Rigidbody>();
-        var blk = H.Blk("start");
-        var l = Scene.Add<Destructible_Hizyouhashigo>(go, ("enemyId", "l1"), ("deathFlowchart", H.Fc(blk)));
+        var go = new GameObject("Ladder"); go.AddComponent<Animator>(); Scene.Sound(go); var rb = go.AddComponent<Rigidbody>();
+        var l = Scene.Add<Destructible_Hizyouhashigo>(go, ("enemyId", "l1"), ("deathFlowchart", Scene.Fc("start", out Block blk)));
         Host.Step(); H.Hit(l, 4);
         Assert.True(l.hp == 0 && H.Tr(l, "out") && H.On(l.atomSource) && GameStateManager.I.IsEnemyKilled("l1"));
         Assert.True(rb.linearVelocity.z < 0 && blk.executionCount == 1);
     }
 
-    static Destructible_RagdollSwap Ragdoll(Block death = null)
+    static Destructible_RagdollSwap Ragdoll(Flowchart death = null)
     {
         var prefab = Host.Prefab("Ragdoll");
         for (int i = 0; i < 2; i++) new GameObject("Limb").AddComponent<Rigidbody>().transform.SetParent(prefab.transform);
         return Scene.Add<Destructible_RagdollSwap>(new GameObject("Enemy"), ("enemyId", "r1"), ("ragdollPrefab", prefab),
-            ("deathFlowchart", death ? H.Fc(death) : null));
+            ("deathFlowchart", death));
     }
 
     static void Hall()
@@ -194,17 +184,17 @@ public class CombatTests
         H.Hit(trap);
         Assert.True(H.Tr(trap, "outed") && trap.hp == 3);
         Assert.Empty(Object.FindObjectsOfType<Destructible_RagdollSwap>());
-        Assert.True(H.Find("Ragdoll(Clone)"));
+        Assert.True(Scene.Find("Ragdoll(Clone)"));
     }
 
     [Fact]
     public void C4_RagdollSwap()
     {
-        Host.Reset(); Scene.State(); var blk = H.Blk("start");
-        var e = Ragdoll(blk);
+        Host.Reset(); Scene.State();
+        var e = Ragdoll(Scene.Fc("start", out Block blk));
         H.Hit(e, 3, 1, Scene.Off("Player", new Vector3(0, 0, -2)));
         Assert.True(blk.executionCount == 1 && GameStateManager.I.IsEnemyKilled("r1"));
-        var limbs = H.Find("Ragdoll(Clone)").GetComponentsInChildren<Rigidbody>();
+        var limbs = Scene.Find("Ragdoll(Clone)").GetComponentsInChildren<Rigidbody>();
         Assert.Equal(2, limbs.Length);
         foreach (var rb in limbs)  // thrown up and away from the attacker
         {
@@ -218,9 +208,9 @@ public class CombatTests
     [Fact]
     public void C5_TrainDoorAndWallBreak()
     {
-        Host.Reset(); var go = new GameObject("Door"); var hit = H.Snd(go);
+        Host.Reset(); var go = new GameObject("Door"); var hit = Scene.Sound(go);
         var rb = Scene.Add<Rigidbody>(go, ("m_UseGravity", false));
-        var door = Scene.Add<Destructible_TrainDoor>(go, ("soundBroken", H.Snd()), ("fade", H.Fade("Next")));
+        var door = Scene.Add<Destructible_TrainDoor>(go, ("soundBroken", Scene.Sound()), ("fade", H.Fade("Next")));
         Assert.True(rb.isKinematic);
         H.Hit(door);
         Assert.True(H.On(hit));
@@ -230,7 +220,7 @@ public class CombatTests
         Assert.Equal(10f, rb.linearVelocity.x, 3);
         H.FadesTo("Next", 1.6f);
 
-        Host.Reset(); go = new GameObject("Wall"); var sound = H.Snd(go);
+        Host.Reset(); go = new GameObject("Wall"); var sound = Scene.Sound(go);
         Rigidbody[] frags = { new GameObject().AddComponent<Rigidbody>(), new GameObject().AddComponent<Rigidbody>() };
         var trigger = Scene.Off("SceneTrigger");
         var wall = Scene.Add<Destructible_wall>(go, ("fragments", frags), ("SceneTrigger", trigger));
@@ -253,7 +243,7 @@ public class CombatTests
         var black = Scene.Off("Black").AddComponent<Image>();
         var sincere = Scene.Off("Sincere");
         var go = new GameObject("DripStand");
-        var rb = Scene.Add<Rigidbody>(go, ("m_UseGravity", false)); var sound = H.Snd(go);
+        var rb = Scene.Add<Rigidbody>(go, ("m_UseGravity", false)); var sound = Scene.Sound(go);
         Scene.Add<CrashEffect>(go, ("freezeImage", freeze), ("blackImage", black), ("sincere", sincere),
             ("glitchDuration", 0.5f), ("blackDuration", 0.5f));
         var stand = go.AddComponent<Destructible_DripStand>();
@@ -275,7 +265,7 @@ public class CombatTests
         Host.Run(0.25f);
         Assert.InRange(black.color.a, 0.3f, 0.7f);
         Host.Run(0.35f);
-        Assert.True(Time.timeScale == 1 && H.Now == "Title");
+        Assert.True(Time.timeScale == 1 && Scene.Now == "Title");
     }
 
     [Fact]
@@ -286,7 +276,7 @@ public class CombatTests
         by.transform.position = Vector3.up;
         var go = Scene.Off("Box", new Vector3(0, 0, 2));
         var rb = Scene.Add<Rigidbody>(go, ("m_UseGravity", false));
-        var sound = H.Snd(go);
+        var sound = Scene.Sound(go);
         var p = go.AddComponent<Destructible_PushableObject>();
         go.SetActive(true); Host.Step();
         for (int i = 0; i < 20; i++)
@@ -324,8 +314,8 @@ public class CombatTests
     [Fact]
     public void C9_Noah1Start33()
     {
-        Host.Reset(); var blk = H.Blk("Start33", "start33");
-        var n = Scene.Add<Destructible_Noah1>(new GameObject("Noah"), ("flow", H.Fc(blk)));
+        Host.Reset();
+        var n = Scene.Add<Destructible_Noah1>(new GameObject("Noah"), ("flow", Scene.Fc("Start33", out Block blk, "start33")));
         H.Hit(n, 1, 4);
         Assert.Equal(0, blk.executionCount);
         H.Hit(n, 2);
@@ -339,7 +329,7 @@ public class CombatTests
         var anim = go.AddComponent<Animator>();
         var walk = go.AddComponent<NoaFrontWalk>(); var brain = go.AddComponent<NoaAttackBrain>();
         var text = Scene.Off("DieText");
-        CriAtomSource scream = H.Snd(), voice = H.Snd();
+        CriAtomSource scream = Scene.Sound(), voice = Scene.Sound();
         var noah = Scene.Add<Destructible_Noah>(go, ("noahanim", anim), ("fade", H.Fade("Next")), ("scream", scream),
             ("dieText", text), ("totyuuVoice", voice));
         Host.Run(0.5f);
@@ -366,25 +356,13 @@ public class CombatTests
             Scene.Add<Rigidbody>(decorations[i], ("m_IsKinematic", true), ("m_UseGravity", false));
             decorations[i].AddComponent<BoxCollider>().enabled = false;
         }
-        CriAtomSource[] voices = { H.Snd(), H.Snd(), H.Snd() };
+        CriAtomSource[] voices = { Scene.Sound(), Scene.Sound(), Scene.Sound() };
         var c = Scene.Add<Destructible_Commander>(go, ("decorations", decorations), ("damageVoices", voices), ("fadeScene", H.Fade("Next")));
         return (c, decorations, voices);
     }
 
     [Fact]
     public void C11_Commander()
-    {
-        var (c, d, voices) = Commander();
-        c.TakeDamage();
-        var rb = d[0].GetComponent<Rigidbody>();
-        Assert.True(H.On(voices[0]) && d[0].transform.parent == null && d[1].transform.parent == c.transform);
-        Assert.True(!rb.isKinematic && rb.useGravity && d[0].GetComponent<Collider>().enabled);
-        for (int i = 0; i < 6; i++) c.TakeDamage();
-        H.FadesTo("Next", 3f);
-    }
-
-    [Fact]
-    public void C11_DecorationOrder()
     {
         var (c, d, voices) = Commander();
         for (int k = 0; k < 8; k++)
@@ -394,6 +372,9 @@ public class CombatTests
             Assert.True(H.On(voices[k % 3]));  // even at hp 0
             for (int i = 0; i < 7; i++) Assert.Equal(i <= k, d[i].transform.parent == null);
         }
+        var rb = d[0].GetComponent<Rigidbody>();
+        Assert.True(!rb.isKinematic && rb.useGravity && d[0].GetComponent<Collider>().enabled);
+        H.FadesTo("Next", 3f);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Enemy jobs C12-C17 and the rules under them (Bateren's knock-back, EnemyLegs's attack window).
 using CriWare;
+using Fungus;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Splines;
@@ -15,14 +16,14 @@ public class EnemyTests
         var go = Scene.Off("Bateren");
         go.AddComponent<Animator>(); go.AddComponent<CharacterController>(); go.AddComponent<CharacterRotate>();
         var agent = go.AddComponent<NavMeshAgent>();
-        go.AddComponent<CRI_SFXManager>().SFXs = new[] { H.Snd(), H.Snd(), H.Snd(), H.Snd(), H.Snd(), H.Snd() };
+        go.AddComponent<CRI_SFXManager>().SFXs = new[] { Scene.Sound(), Scene.Sound(), Scene.Sound(), Scene.Sound(), Scene.Sound(), Scene.Sound() };
         Scene.Add<Destructible_Bateren>(go, ("target", go.transform), ("fade", H.Fade("Next")), ("agent", agent), ("hp", hp), ("tes", hp));
         var slash = Scene.Off("Slash", new Vector3(0, 1, 1));
         slash.transform.SetParent(go.transform);
         slash.AddComponent<BoxCollider>().isTrigger = true;
         GameObject Effect() => new GameObject("Effect").AddComponent<Count>().gameObject;
         var b = Scene.Add<Bateren>(go, ("target", player.transform), ("prayChance", pray), ("waitTime", wait), ("prayTime", 2f),
-            ("damageCollider", slash.GetComponent<Collider>()), ("groundShake", Scene.Off("Shake")), ("shotPrefab", Host.Prefab("Shot")),
+            ("damageCollider", slash.GetComponent<Collider>()), ("groundShake", Scene.Off("Shake", Vector3.one)), ("shotPrefab", Host.Prefab("Shot")),
             ("slashEffect", Effect()), ("slashEffect2", Effect()), ("slashEffect3", Effect()));
         go.SetActive(true);
         return b;
@@ -43,8 +44,8 @@ public class EnemyTests
         Assert.False(H.On(sfx[5]) || H.On(sfx[4]));
         Host.Run(2.4f);
         Assert.True(H.On(sfx[5]) && H.On(sfx[4]));
-        Assert.True(H.Find("Shake").transform.position == Vector3.zero);
-        Assert.True(H.Find("Shot(Clone)").transform.position == new Vector3(1.2f, 0, 0));
+        Assert.True(Scene.Find("Shake").transform.position == Vector3.zero);  // moved to the Bateren
+        Assert.True(Scene.Find("Shot(Clone)").transform.position == new Vector3(1.2f, 0, 0));
         Host.Set(b, "prayChance", 0f); Host.Run(0.5f);
         Assert.False(a.GetBool("pray"));
         b.CheckDamageMyself();  // the slash collider is out of reach
@@ -60,7 +61,7 @@ public class EnemyTests
         Host.Set(b, "prayChance", 1f);
         foreach (string t in new[] { "kamae", "slash", "slash2" }) a.ResetTrigger(t);
         foreach (CriAtomSource s in sfx) s.Stop();
-        H.Find("Player").transform.position = new Vector3(-4, 0, 0);
+        Scene.Find("Player").transform.position = new Vector3(-4, 0, 0);
         H.Hit(b.GetComponent<Destructible_Bateren>(), 8);
         Assert.True(a.GetBool("die"));
         Assert.False(b.enabled || b.GetComponent<NavMeshAgent>().enabled || b.GetComponent<CharacterController>().enabled);
@@ -97,7 +98,7 @@ public class EnemyTests
     static EnemyLegs Legs(GameObject p)
     {
         var go = new GameObject("Legs"); go.AddComponent<NavMeshAgent>();
-        return Scene.Add<EnemyLegs>(go, ("target", p.transform), ("retreatChance", 0f), ("footstep", H.Snd(go)));
+        return Scene.Add<EnemyLegs>(go, ("target", p.transform), ("retreatChance", 0f), ("footstep", Scene.Sound(go)));
     }
 
     [Fact]
@@ -150,9 +151,8 @@ public class EnemyTests
         Scene.Add<LegsAnimatorController>(p, ("legsAnimator", legs));
         var go = new GameObject("Chaser"); go.AddComponent<NavMeshAgent>().speed = 5f;
         var anim = go.AddComponent<Animator>();
-        var sfx = go.AddComponent<CRI_SFXManager>(); sfx.SFXs = new[] { H.Snd(), H.Snd() };
-        var blk = H.Blk("GameOver");
-        go.AddComponent<EnemyStepChase>().flowchart = H.Fc(blk);
+        var sfx = go.AddComponent<CRI_SFXManager>(); sfx.SFXs = new[] { Scene.Sound(), Scene.Sound() };
+        go.AddComponent<EnemyStepChase>().flowchart = Scene.Fc("GameOver", out Block blk);
         Host.Run(0.5f);
         Assert.Equal(1f, go.transform.position.z, 2);  // one step
         Assert.True(anim.GetBool("step") && H.On(sfx.SFXs[0]) && !anim.GetBool("death"));
@@ -218,10 +218,9 @@ public class EnemyTests
         var rb = Scene.Add<Rigidbody>(p, ("m_UseGravity", false));
         var go = new GameObject("Rope"); go.transform.position = new Vector3(0, 2, 0);
         var anim = go.AddComponent<Animator>();
-        var sound = H.Snd(go);
+        var sound = Scene.Sound(go);
         go.AddComponent<BoxCollider>().isTrigger = true;
-        var blk = H.Blk("GameOver");
-        Scene.Add<RopeSwing>(go, ("flowchart", H.Fc(blk)));
+        Scene.Add<RopeSwing>(go, ("flowchart", Scene.Fc("GameOver", out Block blk)));
         Host.Run(0.25f);
         Assert.Equal(10f, go.transform.localEulerAngles.x, 2);  // the amplitude at a quarter period
         rb.linearVelocity = Vector3.right;

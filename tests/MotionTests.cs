@@ -6,13 +6,9 @@ using Xunit;
 
 public class MotionTests
 {
-    static Transform T(string n, float x, float y = 0, float z = 0) => new GameObject(n) { transform = { position = new Vector3(x, y, z) } }.transform;
-
-    static void Near(Vector3 e, Vector3 a) => Assert.True(Vector3.Distance(e, a) < 1e-3f, $"{e} != {a}");
-
     static Transform[] Scroller(params float[] xs)
     {
-        var bgs = System.Array.ConvertAll(xs, x => T("Bg", x));
+        var bgs = System.Array.ConvertAll(xs, x => Scene.T(x));
         GameObject go = Scene.Off("Scroller");
         Scene.Add<BackgroundScroller>(go, ("backgrounds", bgs), ("moveSpeed", 6f), ("backgroundWidth", 20f));
         go.SetActive(true);
@@ -25,8 +21,8 @@ public class MotionTests
         Host.Reset();
         Transform[] bgs = Scroller(0, 20, 40);
         Host.Run(1f);
-        Near(new Vector3(-6, 0, 0), bgs[0].position);
-        Near(new Vector3(34, 0, 0), bgs[2].position);
+        Scene.Near(new Vector3(-6, 0, 0), bgs[0].position);
+        Scene.Near(new Vector3(34, 0, 0), bgs[2].position);
     }
 
     [Fact]
@@ -35,7 +31,7 @@ public class MotionTests
         Host.Reset();
         Transform[] bgs = Scroller(-19.95f, 0.05f, 20.05f);
         Host.Step(0.1f);
-        Near(new Vector3(39.45f, 0, 0), bgs[0].position);
+        Scene.Near(new Vector3(39.45f, 0, 0), bgs[0].position);
     }
 
     [Fact]
@@ -43,13 +39,13 @@ public class MotionTests
     {
         Host.Reset();
         GameObject go = Scene.Off("Sprite");
-        var b = Scene.Add<BillboardBehaviour>(go, ("m_lookAtTarget", T("Cam", 0, 5, 5)), ("m_onlyAroundUpAxis", true));
+        var b = Scene.Add<BillboardBehaviour>(go, ("m_lookAtTarget", Scene.T(0, 5, 5)), ("m_onlyAroundUpAxis", true));
         go.SetActive(true);
         Host.Step();
-        Near(new Vector3(0, 0, -1), go.transform.forward);
+        Scene.Near(new Vector3(0, 0, -1), go.transform.forward);
         Host.Set(b, "m_onlyAroundUpAxis", false);
         Host.Step();
-        Near(new Vector3(0, -1, -1).normalized, go.transform.forward);
+        Scene.Near(new Vector3(0, -1, -1).normalized, go.transform.forward);
     }
 
     [Fact]
@@ -72,7 +68,7 @@ public class MotionTests
     public void M4_ResetPositionSnapsBack()
     {
         Host.Reset();
-        Transform t = T("Ball", 1);
+        Transform t = Scene.T(1);
         t.gameObject.AddComponent<ResetPosition>();
         Host.Step();
         t.position = new Vector3(5.9f, 0, 0);
@@ -109,19 +105,19 @@ public class MotionTests
         GameObject go = Scene.Off("Rider");
         var anim = go.AddComponent<Animator>();
         anim.GetBoneTransform(HumanBodyBones.LeftUpperLeg).localPosition = new Vector3(0, 1, 0);
-        Transform l = T("L", 0.3f, 1.2f, 0.4f), r = T("R", 0, 1, 2), chest = T("C", 0, 1.5f, 1);
+        Transform l = Scene.T(0.3f, 1.2f, 0.4f), r = Scene.T(0, 1, 2), chest = Scene.T(0, 1.5f, 1);
         l.rotation = Quaternion.Euler(0, 90, 0);
         Scene.Add<BicycleHandIKController>(go, ("animator", anim), ("leftHandTarget", l), ("rightHandTarget", r), ("chestTarget", chest));
         go.SetActive(true);
         Host.Step();
-        Near(l.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
-        Near(new Vector3(0, 1, 2).normalized * 0.8f, anim.GetIKPosition(AvatarIKGoal.RightHand));
+        Scene.Near(l.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+        Scene.Near(new Vector3(0, 1, 2).normalized * 0.8f, anim.GetIKPosition(AvatarIKGoal.RightHand));
         Assert.Equal(1f, anim.GetIKPositionWeight(AvatarIKGoal.RightHand));
-        Near(chest.position, anim.lookAtPosition);
+        Scene.Near(chest.position, anim.lookAtPosition);
         Assert.Equal(0.4f, anim.lookAtWeight);
         l.position += new Vector3(0.2f, 0, 0);
         Host.Step();
-        Near(new Vector3(0.35f, 1.2f, 0.4f), anim.GetIKPosition(AvatarIKGoal.LeftHand));
+        Scene.Near(new Vector3(0.35f, 1.2f, 0.4f), anim.GetIKPosition(AvatarIKGoal.LeftHand));
         Host.Run(1f);
         Assert.True(l.rotation == anim.GetIKRotation(AvatarIKGoal.LeftHand));
     }
@@ -130,16 +126,16 @@ public class MotionTests
     public void M7_PlaneColliderPushesOutAndWindBlows()
     {
         Host.Reset();
-        var c = T("Plane", 0, 1).gameObject.AddComponent<DynamicBonePlaneCollider>();
+        var c = Scene.T(0, 1).gameObject.AddComponent<DynamicBonePlaneCollider>();
         c.m_Direction = DynamicBoneColliderBase.Direction.Y;
         c.Prepare();
         Vector3 below = new Vector3(2, 0.5f, 0), above = new Vector3(0, 3, 0);
         Assert.True(c.Collide(ref below, 0.1f));
         Assert.False(c.Collide(ref above, 0.1f));
-        Near(new Vector3(2, 1, 0), below);
+        Scene.Near(new Vector3(2, 1, 0), below);
         c.m_Bound = DynamicBoneColliderBase.Bound.Inside;
         Assert.True(c.Collide(ref above, 0.1f));
-        Near(new Vector3(0, 1, 0), above);
+        Scene.Near(new Vector3(0, 1, 0), above);
 
         var bone = new GameObject("Hair").AddComponent<DynamicBone>();
         var w = new GameObject("Wind").AddComponent<DynamicBoneWind>();
@@ -157,7 +153,7 @@ public class MotionTests
     {
         Host.Reset();
         var look = new GameObject("Head").AddComponent<FLookAnimator>();
-        Transform a = T("A", 0), b = T("B", 1);
+        Transform a = Scene.T(0), b = Scene.T(1);
         var d = new GameObject("Demo").AddComponent<FLookAnimator_Demo_TimedTarget>();
         d.Look = look;
         d.Targets = new List<Transform> { a, b };
@@ -211,7 +207,7 @@ public class MotionTests
         Host.SetKey(KeyCode.Return, true);
         Host.Run(0.5f);
         Assert.Equal(3, Count("Flash(Clone)"));
-        GameObject f = System.Array.Find(Object.FindObjectsOfType<GameObject>(), g => g.name == "Flash(Clone)");
+        GameObject f = Scene.Find("Flash(Clone)");
         Assert.Equal(new Vector3(30, 30, 30), f.transform.localScale);
         Assert.Equal(new Vector3(1, 2, 3), f.transform.position);
         Host.SetKey(KeyCode.Return, false);

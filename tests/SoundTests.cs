@@ -5,8 +5,6 @@ using Xunit;
 
 public class SoundTests
 {
-    static CriAtomSource Src(string cue = "") => Scene.Add<CriAtomSource>(new GameObject("S"), ("cueName", cue));
-
     static float Ai(CriAtomSource s) => Host.GetAisacControl(s, 0);
 
     static void Load()
@@ -21,8 +19,8 @@ public class SoundTests
     {
         Host.Reset();
         var go = Scene.Off("SFX");
-        CriAtomSource s = Src(), me = Src(), bgm = Src();
-        var m = Scene.Add<CRI_SFXManager>(go, ("SFXs", new[] { Src(), s }), ("MEs", new[] { me }), ("BGMs", new[] { bgm }));
+        CriAtomSource s = Scene.Sound(), me = Scene.Sound(), bgm = Scene.Sound();
+        var m = Scene.Add<CRI_SFXManager>(go, ("SFXs", new[] { Scene.Sound(), s }), ("MEs", new[] { me }), ("BGMs", new[] { bgm }));
         go.SetActive(true);
         m.PlaySFX(1);
         Assert.Equal(CriAtomSource.Status.Playing, s.status);
@@ -167,7 +165,7 @@ public class SoundTests
         var play = go.AddComponent<PlayCRISound>();
         var stop = go.AddComponent<StopCRISound>();
         var ri = Scene.Off("RI");
-        var rs = Src();
+        var rs = Scene.Sound();
         var r = Scene.Add<RandomIntervalSoundPlayer>(ri, ("atomSource", rs), ("minInterval", 1f), ("maxInterval", 1f));
         var fl = Scene.Off("RS");
         var an = fl.AddComponent<Animator>();

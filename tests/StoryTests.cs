@@ -16,27 +16,11 @@ public class StoryTests
         Host.Step();
     }
 
-    internal static Flowchart Fc(string block, out Block b, string msg = "", float dur = 0f)
-    {
-        var go = new GameObject("Flowchart");
-        b = Scene.Add<Block>(go, ("blockName", block), ("message", msg), ("duration", dur));
-        return go.AddComponent<Flowchart>();
-    }
-
-    static string Active => SM.GetActiveScene().name;
     static int Fades => Object.FindObjectsOfType<Initiate.Fader>().Length;
-
-    static GameObject Trig(string n, Vector3 p)
-    {
-        var go = Scene.Off(n, p);
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        Host.Set(go.GetComponent<BoxCollider>(), "m_Size", Vector3.one * 2f);
-        return go;
-    }
 
     static AngleToTarget Angle(GameObject p, Flowchart f)
     {
-        var go = Trig("Altar", new Vector3(0, 1, 1));
+        var go = Scene.Zone("Altar", new Vector3(0, 1, 1));
         var a = Scene.Add<AngleToTarget>(go, ("targetObject", p.transform), ("targetFlowchart", f),
             ("targetCanvas", new GameObject("Canvas").AddComponent<Canvas>()));
         go.SetActive(true);
@@ -46,7 +30,7 @@ public class StoryTests
     // A door of type T (DoorConversation, DoorInteraction, DoorInteractionForSplitePath) in front of p; returns its icon.
     static GameObject Door<T>(GameObject p, params (string, object)[] f) where T : Component
     {
-        var go = Trig("Door", new Vector3(0, 1, 1));
+        var go = Scene.Zone("Door", new Vector3(0, 1, 1));
         var icon = new GameObject("Icon");
         T d = Scene.Add<T>(go, f);
         Host.Set(d, "targetObject", p.transform);
@@ -61,7 +45,7 @@ public class StoryTests
         Host.Reset();
         Scene.State();
         var p = Scene.Player();
-        var cv = Angle(p, Fc("start", out Block b)).targetCanvas.gameObject;
+        var cv = Angle(p, Scene.Fc("start", out Block b)).targetCanvas.gameObject;
         Host.Step();
         Host.Step();
         Assert.True(cv.activeSelf);
@@ -81,7 +65,7 @@ public class StoryTests
         pos.transform.position = new Vector3(0, 0, 4);
         var rot = new GameObject("Rot");
         rot.transform.position = new Vector3(5, 0, 4);
-        var adj = Scene.Add<AdjustPositionAndRotate>(p, ("flowchart", Fc("talk", out Block b, "start")),
+        var adj = Scene.Add<AdjustPositionAndRotate>(p, ("flowchart", Scene.Fc("talk", out Block b, "start")),
             ("PositionTarget", pos), ("RotateTarget", rot));
         var a = Angle(p, null);
         a.eventType = AngleToTarget.EventType.AnotherMethod;
@@ -105,7 +89,7 @@ public class StoryTests
         Host.Reset();
         Scene.State();
         var p = Scene.Player();
-        var icon = Door<DoorConversation>(p, ("flowchart", Fc("Start", out Block b)));
+        var icon = Door<DoorConversation>(p, ("flowchart", Scene.Fc("Start", out Block b)));
         Host.Step();
         Assert.True(icon.activeSelf);
         Press(KeyCode.Return);
@@ -144,14 +128,14 @@ public class StoryTests
         Press(KeyCode.Return);
         var shot = Object.FindObjectsOfType<CriAtomSource>()[0];
         Host.Run(1f);
-        Assert.Equal("B", Active);
+        Assert.Equal("B", Scene.Now);
         Assert.Equal("Main", PlayerPrefs.GetString("LastDoor"));
         Assert.Equal(CriAtomSource.Status.Playing, shot.status);
         Object.FindObjectsOfType<DoorInteractionForSplitePath>()[0].SwitchToBeSpecial();
         Host.Step();
         Press(KeyCode.Return);
         Host.Run(1f);
-        Assert.Equal("C", Active);
+        Assert.Equal("C", Scene.Now);
     }
 
     [Fact]
@@ -162,15 +146,15 @@ public class StoryTests
         foreach (string n in new[] { "S1", "S2", "S3", "S4" }) Host.AddScene(n, () => { });
         Scene.Add<FadeToScene>(new GameObject("F"), ("sceneName", "S1"), ("fadeTime", 2f)).FadeToSceneGo();
         Host.Run(1.1f);
-        Assert.Equal("S1", Active);
+        Assert.Equal("S1", Scene.Now);
         Scene.Add<DemoScript>(new GameObject("D"), ("scene", "S2")).GoFade();
         Host.Run(2.1f);
-        Assert.Equal("S2", Active);
+        Assert.Equal("S2", Scene.Now);
         Scene.Add<FadeSceneMoveDemoScript>(new GameObject("M"), ("scene", "S3")).GoFade();
         Host.Run(2.1f);
-        Assert.Equal("S3", Active);
+        Assert.Equal("S3", Scene.Now);
         var p = Scene.Player();
-        var z = Trig("Exit", new Vector3(0, 1, 5));
+        var z = Scene.Zone("Exit", new Vector3(0, 1, 5));
         Scene.Add<CollisionFadeScene>(z, ("targetObject", p), ("scene", "S4"), ("spawnIdInTarget", "s4"), ("fadeTime", 1f));
         z.SetActive(true);
         Host.Step();
@@ -181,7 +165,7 @@ public class StoryTests
         Host.Run(0.5f);
         Assert.Equal(5f, p.transform.position.z);
         Host.Run(1f);
-        Assert.Equal("S4", Active);
+        Assert.Equal("S4", Scene.Now);
     }
 
     // E6 with the rule: the spawn id goes from a door through the load to PlayerSpawner, which clears it.
@@ -232,7 +216,7 @@ public class StoryTests
         var b = new Block[3];
         var go = Scene.Off("Tutorial");
         var t = Scene.Add<Tutorial1>(go, ("fungus1StartDelay", 1f), ("fungus2StartDelay", 1f), ("fungus3StartDelay", 1f));
-        for (int i = 0; i < 3; i++) Host.Set(t, "fungus" + (i + 1), Fc("Start", out b[i]));
+        for (int i = 0; i < 3; i++) Host.Set(t, "fungus" + (i + 1), Scene.Fc("Start", out b[i]));
         go.SetActive(true);
         int Count() => b[0].executionCount + b[1].executionCount + b[2].executionCount;
         foreach (var k in new[] { KeyCode.W, KeyCode.A, KeyCode.D, KeyCode.LeftShift }) Press(k);
@@ -313,11 +297,11 @@ public class StoryTests
         Scene.State();
         var p = Scene.Player();
         p.transform.rotation = Quaternion.Euler(0, 40, 0);
-        var fa = Fc("start", out Block ba);
+        var fa = Scene.Fc("start", out Block ba);
         var icons = new[]
         {
             Angle(p, fa).targetCanvas.gameObject,
-            Door<DoorConversation>(p, ("flowchart", Fc("Start", out Block bd))),
+            Door<DoorConversation>(p, ("flowchart", Scene.Fc("Start", out Block bd))),
             Door<DoorInteraction>(p, ("scene", "B")),
             Door<DoorInteractionForSplitePath>(p, ("scene", "B")),
         };
@@ -341,8 +325,8 @@ public class StoryTests
         Host.Reset();
         Scene.State();
         var p = Scene.Player();
-        var a = Angle(p, Fc("start", out Block ba));
-        var fd = Fc("Start", out Block bd);
+        var a = Angle(p, Scene.Fc("start", out Block ba));
+        var fd = Scene.Fc("Start", out Block bd);
         Block talk = Scene.Add<Block>(fd.gameObject, ("blockName", "talk"), ("duration", 1f));
         Door<DoorConversation>(p, ("flowchart", fd));
         Host.Step();
@@ -363,13 +347,14 @@ public class StoryTests
     {
         Host.Reset();
         for (int i = 0; i < 5; i++) Host.AddScene("S" + i, () => { });
-        for (int i = 0; i < 6; i++)
+        string start = Scene.Now;
+        foreach (int i in new[] { 5, 0, 1, 2, 3, 4 })  // 5 first: it loads nothing
         {
             Scene.Add<FadeToSceneForTitle>(new GameObject("Title"), ("pattern", i), ("sceneName", "S0"), ("sceneName2", "S1"),
                 ("sceneName3", "S2"), ("sceneName4", "S3"), ("sceneName5", "S4"), ("fadeTime", 4f)).FadeToSceneGo();
             Assert.Equal(i < 5 ? 1 : 0, Fades);
             Host.Run(0.6f);
-            Assert.Equal("S" + System.Math.Min(i, 4), Active);
+            Assert.Equal(i < 5 ? "S" + i : start, Scene.Now);
         }
     }
 }

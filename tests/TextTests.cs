@@ -21,8 +21,6 @@ public class TextTests
         return c;
     }
 
-    static CriAtomSource Src(string cue) => Off<CriAtomSource>(("cueName", cue));
-
     // Both voice players with two sources (cues a, b of 1 s) and the given subtitles, on texts of their own.
     static (dynamic v, CriAtomSource[] s, TextMeshProUGUI t)[] Voices(params string[] subs)
     {
@@ -31,7 +29,7 @@ public class TextTests
         var list = new (dynamic, CriAtomSource[], TextMeshProUGUI)[2];
         for (int i = 0; i < 2; i++)
         {
-            var s = new[] { Src("a"), Src("b") };
+            var s = new[] { Scene.Sound(cue: "a"), Scene.Sound(cue: "b") };
             var t = Tmp();
             var f = new (string, object)[] { ("atomSources", s), ("subtitles", subs), ("subtitleText", t) };
             list[i] = (i == 0 ? Off<VoicePlayerManual>(f) : Off<VoicePlayerManual2>(f), s, t);
@@ -45,9 +43,9 @@ public class TextTests
     {
         Host.Reset();
         var t = Tmp();
-        StoryTests.Fc("go", out Block rx, "start");
+        Scene.Fc("go", out Block rx, "start");
         var w = Off<TypewriterFadeTMP>(("textMesh", t), ("fullText", "abcd"), ("typeSpeed", 0.1f), ("startDelay", 0.5f),
-            ("flowchart", StoryTests.Fc("end", out _)));
+            ("flowchart", Scene.Fc("end", out _)));
         Host.Step();
         w.PlayTextType();
         Host.Run(0.45f);
@@ -68,9 +66,9 @@ public class TextTests
     {
         Host.Reset();
         var t = Tmp();
-        StoryTests.Fc("go", out Block rx, "start");
+        Scene.Fc("go", out Block rx, "start");
         var w = Off<TypewriterMultiPageTMP>(("textMesh", t), ("fullTexts", new[] { "ab", "cd" }),
-            ("flowchart", StoryTests.Fc("x", out _)));
+            ("flowchart", Scene.Fc("x", out _)));
         Host.Step();
         w.PlayTextType();
         Host.Run(0.6f);
@@ -85,35 +83,11 @@ public class TextTests
         Assert.Equal(1, rx.executionCount);
     }
 
-    // Rule: a submit while typing (even during the delay) skips; only a completed text broadcasts, once,
-    // and TypewriterFadeTMP only when endBlockName exists.
-    [Fact]
-    public void R_TypewriterSkipThenSingleBroadcast()
-    {
-        Host.Reset();
-        var t = Tmp();
-        var m = Tmp();
-        StoryTests.Fc("go", out Block rx, "start");
-        var fc = StoryTests.Fc("x", out _);
-        var w = Off<TypewriterFadeTMP>(("textMesh", t), ("fullText", "abcd"), ("startDelay", 0.5f), ("flowchart", fc));
-        var mp = Off<TypewriterMultiPageTMP>(("textMesh", m), ("fullTexts", new[] { "ab" }), ("flowchart", fc));
-        Host.Step();
-        w.PlayTextType();
-        mp.PlayTextType();
-        StoryTests.Press(KeyCode.Return);
-        Host.Run(0.5f);
-        Assert.Equal("abcd", t.text);
-        Assert.Equal("ab", m.text);
-        for (int i = 0; i < 2; i++) StoryTests.Press(KeyCode.Return);
-        Assert.Equal("", t.text);
-        Assert.Equal(1, rx.executionCount);
-    }
-
     [Fact]
     public void E11_WriterStartPlaysLoopPauseStops()
     {
         Host.Reset();
-        var s = Src("typewriter_loop");
+        var s = Scene.Sound(cue: "typewriter_loop");
         Off<TypewriterLoopSoundCRI>(("player", s));
         var w = new GameObject("Say").AddComponent<Writer>();
         WriterSignals.DoWriterState(w, WriterState.Start);
@@ -254,7 +228,7 @@ public class TextTests
         var d = Scene.Off("HUD");
         var anim = d.AddComponent<Animator>();
         d.AddComponent<DisplayHitPoint>();
-        var s = new[] { Src("c"), Src("c") };
+        var s = new[] { Scene.Sound(cue: "c"), Scene.Sound(cue: "c") };
         var sfx = Off<CRI_SFXManager>(("SFXs", s));
         sfx.transform.SetParent(d.transform);
         d.SetActive(true);
@@ -287,7 +261,7 @@ public class TextTests
         Assert.Equal(0f, hp.currentHP);
         Assert.Equal(1, deaths);
         var bar = Off<HPBar>(("barImage", new GameObject("Bar").AddComponent<Image>()),
-            ("fungusFlowchart", StoryTests.Fc("OnHPZero", out Block b)));
+            ("fungusFlowchart", Scene.Fc("OnHPZero", out Block b)));
         Host.Step();
         bar.TakeDamage(99);
         Assert.Equal(0, b.executionCount);

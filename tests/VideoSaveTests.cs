@@ -2,7 +2,6 @@ using System.IO;
 using CriWare;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
@@ -21,8 +20,6 @@ public class VideoSaveTests
         go.SetActive(true);
         return s;
     }
-
-    static bool Has(string n) => System.Array.Exists(Object.FindObjectsOfType<GameObject>(), g => g.name == n);
 
     static SaveDataList Saves() => JsonUtility.FromJson<SaveDataList>(PlayerPrefs.GetString("SaveDataList"));
 
@@ -47,12 +44,12 @@ public class VideoSaveTests
         Host.Step();
         Host.SetKey(KeyCode.Return, false);
         Host.Run(1.8f);
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal("Main", Scene.Now);
         Assert.False(vp.isPlaying);
         Assert.Equal(59, vp.frame);
         Host.SetMouseButton(0, true);
         Host.Run(1f);
-        Assert.Equal("Title", SceneManager.GetActiveScene().name);
+        Assert.Equal("Title", Scene.Now);
     }
 
     [Fact]
@@ -73,9 +70,9 @@ public class VideoSaveTests
         Assert.Same(rt, img.texture);
         Assert.Equal(CriAtomSourceBase.Status.Playing, src.status);
         Host.Run(0.9f);
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal("Main", Scene.Now);
         Host.Run(0.2f);
-        Assert.Equal("Next", SceneManager.GetActiveScene().name);
+        Assert.Equal("Next", Scene.Now);
     }
 
     [Fact]
@@ -133,7 +130,7 @@ public class VideoSaveTests
         SaveManager s = Saver();
         s.Save();
         Assert.Equal(CriAtomSourceBase.Status.Playing, s.sound.status);
-        Assert.True(Has("Saving(Clone)"));
+        Assert.True(Scene.Find("Saving(Clone)"));
         Host.Step();
         SaveData d = Assert.Single(Saves().saves);
         Assert.Equal("Main", d.sceneName);
@@ -161,7 +158,7 @@ public class VideoSaveTests
         Host.Step();
         Assert.False(GameStateManager.I.directlyLoaded);
         Assert.Equal(16, Saves().saves.Count);
-        Assert.False(Has("Saving(Clone)"));
+        Assert.False(Scene.Find("Saving(Clone)"));
         s.Save();
         Host.Step();
         var saves = Saves().saves;
