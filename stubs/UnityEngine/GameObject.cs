@@ -64,14 +64,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in components)
-            {
-                if (c is T t && !c.destroyed) return t;
-            }
-            return default;
-        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
         public T[] GetComponents<T>()
         {
