@@ -16,17 +16,9 @@ namespace UnityEngine
         public float length => m_Length;
     }
 
-    public class TrackedReference
-    {
-        public static bool operator ==(TrackedReference x, TrackedReference y) => ReferenceEquals(x, y);
-        public static bool operator !=(TrackedReference x, TrackedReference y) => !ReferenceEquals(x, y);
-        public override bool Equals(object o) => ReferenceEquals(this, o);
-        public override int GetHashCode() => base.GetHashCode();
-    }
-
     // Serializable so that Instantiate carries an Animation's clips to the copy.
     [Serializable]
-    public sealed class AnimationState : TrackedReference
+    public sealed class AnimationState
     {
         [SerializeField] internal string name;
         [SerializeField] internal AnimationClip clip;

@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             strings.Clear();
-            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+            Directory.Delete(Application.persistentDataPath, true);
         }
 
         public static void SetString(string key, string value) => strings[key] = value;
@@ -36,7 +36,6 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(strings));
         }
     }

@@ -52,9 +52,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        internal static void Reset() => rng = new System.Random();
+        static readonly System.Random rng = new System.Random();
 
         public static float value => (float)rng.NextDouble();
 

@@ -13,8 +13,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
     }
 
     public class RenderTexture : Texture

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
 
-        public virtual Color color
+        public Color color
         {
             get => m_Color;
             set => m_Color = value;
