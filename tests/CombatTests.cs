@@ -385,8 +385,7 @@ public class CombatTests
         for (int i = 0; i < 2; i++)
         {
             foreach (Transform t in life.transform) t.gameObject.SetActive(true);
-            Host.SetKey(KeyCode.Q, true); Host.Step();
-            Host.SetKey(KeyCode.Q, false); Host.Step();
+            Scene.Press(KeyCode.Q);
             Assert.True(H.Hp == 3 && H.Shown(life) == 3);  // the second press is refused, still redrawn
         }
         Assert.True(H.Tr(life, "damage"));

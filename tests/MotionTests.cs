@@ -200,10 +200,7 @@ public class MotionTests
         GameObject go = Scene.Off("Gun", new Vector3(1, 2, 3));
         Scene.Add<MachineGunMuzzleFlash>(go, ("muzzleFlashPrefab", Host.Prefab("Flash")), ("shotCount", 3), ("interval", 0.2f));
         go.SetActive(true);
-        Host.SetKey(KeyCode.Return, true);
-        Host.Step();
-        Host.SetKey(KeyCode.Return, false);
-        Host.Step();
+        Scene.Press(KeyCode.Return);
         Host.SetKey(KeyCode.Return, true);
         Host.Run(0.5f);
         Assert.Equal(3, Count("Flash(Clone)"));

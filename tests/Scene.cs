@@ -60,6 +60,15 @@ static class Scene
         return ui;
     }
 
+    /// <summary>A key pressed for one frame and released the next.</summary>
+    public static void Press(KeyCode key)
+    {
+        Host.SetKey(key, true);
+        Host.Step();
+        Host.SetKey(key, false);
+        Host.Step();
+    }
+
     /// <summary>A flowchart of its own with one block.</summary>
     public static Flowchart Fc(string block, out Block b, string message = "", float duration = 0f)
     {

@@ -8,14 +8,6 @@ using SM = UnityEngine.SceneManagement.SceneManager;
 
 public class StoryTests
 {
-    internal static void Press(KeyCode k)
-    {
-        Host.SetKey(k, true);
-        Host.Step();
-        Host.SetKey(k, false);
-        Host.Step();
-    }
-
     static int Fades => Object.FindObjectsOfType<Initiate.Fader>().Length;
 
     static AngleToTarget Angle(GameObject p, Flowchart f)
@@ -49,7 +41,7 @@ public class StoryTests
         Host.Step();
         Host.Step();
         Assert.True(cv.activeSelf);
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal(1, b.executionCount);
         Assert.False(cv.activeSelf);
     }
@@ -71,7 +63,7 @@ public class StoryTests
         a.eventType = AngleToTarget.EventType.AnotherMethod;
         a.adjustPositionAndRotate = adj;
         Host.Step();
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         var anim = p.GetComponent<Animator>();
         Assert.True(anim.GetBool("EventWalk"));
         Assert.False(p.GetComponent<CharacterController>().enabled);
@@ -92,7 +84,7 @@ public class StoryTests
         var icon = Door<DoorConversation>(p, ("flowchart", Scene.Fc("Start", out Block b)));
         Host.Step();
         Assert.True(icon.activeSelf);
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal(1, b.executionCount);
     }
 
@@ -125,7 +117,7 @@ public class StoryTests
         Assert.Equal(0f, mb.GetColor("_BaseColor").a, 2);
         p.transform.rotation = Quaternion.identity;
         Host.Step();
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         var shot = Object.FindObjectsOfType<CriAtomSource>()[0];
         Host.Run(1f);
         Assert.Equal("B", Scene.Now);
@@ -133,7 +125,7 @@ public class StoryTests
         Assert.Equal(CriAtomSource.Status.Playing, shot.status);
         Object.FindObjectsOfType<DoorInteractionForSplitePath>()[0].SwitchToBeSpecial();
         Host.Step();
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Host.Run(1f);
         Assert.Equal("C", Scene.Now);
     }
@@ -192,7 +184,7 @@ public class StoryTests
             s.SetActive(true);
         });
         Host.Step();
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Host.Run(1f);
         Assert.Equal(new Vector3(9, 0, 2), q.transform.position);
         Assert.Equal(90f, q.transform.rotation.eulerAngles.y, 2);
@@ -219,7 +211,7 @@ public class StoryTests
         for (int i = 0; i < 3; i++) Host.Set(t, "fungus" + (i + 1), Scene.Fc("Start", out b[i]));
         go.SetActive(true);
         int Count() => b[0].executionCount + b[1].executionCount + b[2].executionCount;
-        foreach (var k in new[] { KeyCode.W, KeyCode.A, KeyCode.D, KeyCode.LeftShift }) Press(k);
+        foreach (var k in new[] { KeyCode.W, KeyCode.A, KeyCode.D, KeyCode.LeftShift }) Scene.Press(k);
         Assert.Equal(0, Count());
         Host.Run(1f);
         Assert.Equal(1, b[0].executionCount);
@@ -314,7 +306,7 @@ public class StoryTests
             p.transform.position = new Vector3(0, 0, z);
             Host.Step();
             Assert.All(icons, i => Assert.False(i.activeSelf));
-            Press(KeyCode.Return);
+            Scene.Press(KeyCode.Return);
             Assert.Equal(0, ba.executionCount + bd.executionCount + Fades);
         }
     }
@@ -331,13 +323,13 @@ public class StoryTests
         Door<DoorConversation>(p, ("flowchart", fd));
         Host.Step();
         fd.ExecuteBlock("talk");
-        Press(KeyCode.Return);
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal(1, ba.executionCount);
         Assert.Equal(0, bd.executionCount);
         Host.Run(1f);
         a.EventActivateAgain();
-        Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal(2, ba.executionCount);
         Assert.Equal(1, bd.executionCount);
     }

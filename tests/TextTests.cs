@@ -52,11 +52,11 @@ public class TextTests
         Assert.Equal("", t.text);
         Host.Run(0.1f);
         Assert.Equal("a", t.text);
-        StoryTests.Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Host.Run(0.1f);
         Assert.Equal("abcd", t.text);
         Assert.Equal(0, rx.executionCount);
-        StoryTests.Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal("", t.text);
         Assert.Equal(1, rx.executionCount);
     }
@@ -73,12 +73,12 @@ public class TextTests
         w.PlayTextType();
         Host.Run(0.6f);
         Assert.Equal("ab", t.text);
-        StoryTests.Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal("", t.text);
         Host.Run(0.6f);
         Assert.Equal("cd", t.text);
         Assert.Equal(0, rx.executionCount);
-        StoryTests.Press(KeyCode.Return);
+        Scene.Press(KeyCode.Return);
         Assert.Equal("", t.text);
         Assert.Equal(1, rx.executionCount);
     }
