@@ -134,6 +134,13 @@ public class Bateren : MonoBehaviour
             yield break;
         }
 
+        // The AI loop stops here, so it cannot move the agent during the knockback, and starts
+        // again from its beginning below.
+        if (aiCoroutine != null)
+        {
+            StopCoroutine(aiCoroutine);
+        }
+
         //　少し止まってひるんでるように見せる
         agent.isStopped = true;
         yield return new WaitForSeconds(0.1f);
@@ -164,7 +171,7 @@ public class Bateren : MonoBehaviour
         if (aiCoroutine != null)
         {
             // Restarts the AI from its beginning so an attack in progress before the hit is
-            // abandoned. The old AI loop keeps running during the knockback itself.
+            // abandoned.
             StopCoroutine(aiCoroutine);
         }
 

@@ -76,7 +76,7 @@ public class EnemyTests
     public void C12_KnockBackEach4HpLost()
     {
         H.World();
-        var b = Bat(Scene.Player(new Vector3(0, 0, -3)), 0f, 100f, 12);
+        var b = Bat(Scene.Player(new Vector3(0, 0, -3)), 0f, 1f, 12);
         var a = b.GetComponent<Animator>();
         var agent = b.GetComponent<NavMeshAgent>();
         var d = b.GetComponent<Destructible_Bateren>();
@@ -89,7 +89,9 @@ public class EnemyTests
             Assert.True(a.GetBool("damaged") && agent.speed == 10f);
             Host.Run(1f);
             Assert.Equal(2f * k, b.transform.position.z, 2);  // 2 further from the player
-            Host.Run(2f);
+            Host.Run(1f);  // the AI loop does not cut the pause short
+            Assert.Equal(2f * k, b.transform.position.z, 2);
+            Host.Run(1f);
             Assert.Equal(3.5f, agent.speed);
             a.ResetTrigger("damaged");
         }
