@@ -47,7 +47,7 @@ public class AdjustPositionAndRotate : MonoBehaviour
             anim.SetBool("TurnLeft", false);
             anim.SetBool("Walk", false);
             // The CharacterController is turned off during adjustment so it does not move the
-            // character against the agent.
+            // character against the agent; the turn at the end turns it back on.
             characterController.enabled = false;
 
             // With no targets the character stays stopped with its animation flags cleared until
@@ -107,6 +107,7 @@ public class AdjustPositionAndRotate : MonoBehaviour
         hasRotated = true; // 回転が完了したのでフラグを立てる
         // Clearing adjusting here makes the Fungus message go out only once per adjustment.
         adjusting = false;
+        characterController.enabled = true;
 
         // Fungusにメッセージを送信
         flowchart.SendFungusMessage("start");

@@ -45,7 +45,8 @@ public class DoorInteraction : MonoBehaviour
         {
             // 元の色を取得してアルファを0に変更
             otherDoorRenderer.GetPropertyBlock(propertyBlock);
-            Color currentColor = propertyBlock.GetColor("_BaseColor");
+            // A block without _BaseColor takes the material's, so the door keeps its own colour.
+            Color currentColor = propertyBlock.HasColor("_BaseColor") ? propertyBlock.GetColor("_BaseColor") : otherDoorRenderer.sharedMaterial.GetColor("_BaseColor");
             currentColor.a = 0f;
             propertyBlock.SetColor("_BaseColor", currentColor);
             otherDoorRenderer.SetPropertyBlock(propertyBlock);

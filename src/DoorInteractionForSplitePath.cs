@@ -47,9 +47,9 @@ public class DoorInteractionForSplitePath : MonoBehaviour
         if (otherDoorRenderer != null)
         {
             // Reads the existing block first so that only the alpha of _BaseColor changes and any
-            // other per-renderer overrides are kept.
+            // other per-renderer overrides are kept; without _BaseColor in it the material's is used.
             otherDoorRenderer.GetPropertyBlock(propertyBlock);
-            Color color = propertyBlock.GetColor("_BaseColor"); // Material Inspectorの_BaseColorに対応
+            Color color = propertyBlock.HasColor("_BaseColor") ? propertyBlock.GetColor("_BaseColor") : otherDoorRenderer.sharedMaterial.GetColor("_BaseColor"); // Material Inspectorの_BaseColorに対応
             color.a = 0f; // α値を0に
             propertyBlock.SetColor("_BaseColor", color);
             otherDoorRenderer.SetPropertyBlock(propertyBlock);

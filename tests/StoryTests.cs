@@ -73,6 +73,7 @@ public class StoryTests
         Assert.True(Vector3.Angle(p.transform.forward, new Vector3(to.x, 0, to.z)) < 0.1f);
         Assert.False(anim.GetBool("EventWalk"));
         Assert.Equal(1, b.executionCount);
+        Assert.True(p.GetComponent<CharacterController>().enabled);
     }
 
     [Fact]
@@ -98,18 +99,26 @@ public class StoryTests
         var sfx = Host.Prefab("Sfx");
         sfx.AddComponent<CriAtomSource>().cueName = "door";
         sfx.AddComponent<CriOneShotDontDestroy>();
-        var other = new GameObject("Other").AddComponent<MeshRenderer>();
+        var look = new Color(0.2f, 0.4f, 0.6f, 1f);
+        MeshRenderer Other()
+        {
+            var r = new GameObject("Other").AddComponent<MeshRenderer>();
+            r.material.SetColor("_BaseColor", look);
+            return r;
+        }
+        var other = Other();
         var icon = Door<DoorInteraction>(p, ("scene", "B"), ("otherDoorRenderer", other), ("oneShotSfxPrefab", sfx));
         Host.AddScene("B", () =>
         {
             Scene.State();
-            Door<DoorInteractionForSplitePath>(Scene.Player(), ("scene", "X"), ("sceneAnother", "C"));
+            Door<DoorInteractionForSplitePath>(Scene.Player(), ("scene", "X"), ("sceneAnother", "C"), ("otherDoorRenderer", Other()));
         });
         Host.AddScene("C", () => { });
         var mb = new MaterialPropertyBlock();
         Host.Run(0.5f);
         other.GetPropertyBlock(mb);
         Assert.Equal(1f, mb.GetColor("_BaseColor").a, 2);
+        Assert.Equal(look.b, mb.GetColor("_BaseColor").b);  // the door's own colour, not black
         Assert.True(icon.activeSelf);
         p.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Run(0.5f);
@@ -123,6 +132,8 @@ public class StoryTests
         Assert.Equal("B", Scene.Now);
         Assert.Equal("Main", PlayerPrefs.GetString("LastDoor"));
         Assert.Equal(CriAtomSource.Status.Playing, shot.status);
+        Scene.Find("Other").GetComponent<Renderer>().GetPropertyBlock(mb);
+        Assert.Equal(look.b, mb.GetColor("_BaseColor").b);
         Object.FindObjectsOfType<DoorInteractionForSplitePath>()[0].SwitchToBeSpecial();
         Host.Step();
         Scene.Press(KeyCode.Return);

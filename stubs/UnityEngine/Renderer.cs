@@ -52,6 +52,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => colors[Shader.PropertyToID(name)] = value;
         public Color GetColor(string name) => colors.TryGetValue(Shader.PropertyToID(name), out Color c) ? c : default;
+        public bool HasColor(string name) => colors.ContainsKey(Shader.PropertyToID(name));
     }
 
     public class Renderer : Component
@@ -70,6 +71,8 @@ namespace UnityEngine
                 return m_Material;
             }
         }
+
+        public Material sharedMaterial => m_Material;
 
         public void GetPropertyBlock(MaterialPropertyBlock properties)
         {
