@@ -44,6 +44,7 @@ public class TypewriterLoopSoundCRI : MonoBehaviour
                 break;
               
             case WriterState.Pause:
+            case WriterState.End:
                 player.Stop();
                 break;
         }

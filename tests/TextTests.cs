@@ -84,7 +84,7 @@ public class TextTests
     }
 
     [Fact]
-    public void E11_WriterStartPlaysLoopPauseStops()
+    public void E11_WriterStartPlaysLoopPauseAndEndStop()
     {
         Host.Reset();
         var s = Scene.Sound(cue: "typewriter_loop");
@@ -93,6 +93,9 @@ public class TextTests
         WriterSignals.DoWriterState(w, WriterState.Start);
         Assert.Equal(CriAtomSource.Status.Playing, s.status);
         WriterSignals.DoWriterState(w, WriterState.Pause);
+        Assert.Equal(CriAtomSource.Status.Stop, s.status);
+        WriterSignals.DoWriterState(w, WriterState.Start);
+        WriterSignals.DoWriterState(w, WriterState.End);  // the line is typed to its end
         Assert.Equal(CriAtomSource.Status.Stop, s.status);
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Fungus
 {
-    public enum WriterState { Start, Pause }
+    public enum WriterState { Start, Pause, End }
 
     public class Writer : MonoBehaviour
     {
