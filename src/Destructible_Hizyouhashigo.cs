@@ -78,7 +78,7 @@ public class Destructible_Hizyouhashigo : MonoBehaviour, IDamageable
 
             if (rb != null)
             {
-                rb.AddForce(deathForce);
+                rb.AddForce(deathForce, ForceMode.Impulse);
             }
 
 

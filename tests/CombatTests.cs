@@ -155,7 +155,7 @@ public class CombatTests
         var l = Scene.Add<Destructible_Hizyouhashigo>(go, ("enemyId", "l1"), ("deathFlowchart", Scene.Fc("start", out Block blk)));
         Host.Step(); H.Hit(l, 4);
         Assert.True(l.hp == 0 && H.Tr(l, "out") && H.On(l.atomSource) && GameStateManager.I.IsEnemyKilled("l1"));
-        Assert.True(rb.linearVelocity.z < 0 && blk.executionCount == 1);
+        Assert.True(rb.linearVelocity.z == -3f && blk.executionCount == 1);  // deathForce as one blow
     }
 
     static Destructible_RagdollSwap Ragdoll(Flowchart death = null)
