@@ -30,6 +30,12 @@ public class CameraZoneManagerForMove : MonoBehaviour
     /// </summary>
     private int currentZoneIndex = -1;
 
+    /// <summary>
+    /// Set when Start marked the initial zone; the first switch, if it is to that zone, does not
+    /// move even when ignoreSameZone is off.
+    /// </summary>
+    private bool startsInInitialZone;
+
     public CriWare.CriAtomSource sound;
     private void Awake()
     {
@@ -69,6 +75,7 @@ public class CameraZoneManagerForMove : MonoBehaviour
         if (zone.bounds.Intersects(playerCol.bounds))
         {
             currentZoneIndex = initialZoneIndex;
+            startsInInitialZone = true;
         }
     }
 
@@ -112,7 +119,9 @@ public class CameraZoneManagerForMove : MonoBehaviour
 
         // Only consecutive repeats are skipped; leaving and re-entering after another zone still
         // moves.
-        if (ignoreSameZone && currentZoneIndex == index)
+        bool firstSwitch = startsInInitialZone;
+        startsInInitialZone = false;
+        if ((ignoreSameZone || firstSwitch) && currentZoneIndex == index)
         {
             return;
         }

@@ -35,15 +35,15 @@ public class Destructible_Bateren : MonoBehaviour,IDamageable
     public void TakeDamage(int amount, Vector3 hitPoint, GameObject attacker)
     {
         Debug.Log(tes);
-        // Death depends on tes, not hp, so eight hits kill with the default of 8. Further hits
-        // start the scene coroutine again.
+        // Death depends on tes, not hp, so eight hits kill with the default of 8. Only the hit
+        // that brings tes to 0 starts it; further hits while it plays do nothing more.
         tes--;
       
 
       
         hp--;
         Debug.Log(tes);
-        if(tes<= 0)
+        if(tes == 0)
         {
 
         agent.speed = 0;

@@ -61,9 +61,9 @@ public class SaveManager : MonoBehaviour
 
         Texture2D screenshot = ScreenCapture.CaptureScreenshotAsTexture();
 
-        // File names have one-second resolution, so two saves within the same second write to the
-        // same PNG.
-        string dateTime = System.DateTime.Now.ToString("yyyyMMdd_HHmmss");
+        // File names go down to the millisecond, so two saves within the same second keep their
+        // own PNGs.
+        string dateTime = System.DateTime.Now.ToString("yyyyMMdd_HHmmss_fff");
         string fileName = "save_" + dateTime + ".png";
         string path = Path.Combine(Application.persistentDataPath, fileName);
 
