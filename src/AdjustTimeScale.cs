@@ -17,7 +17,7 @@ public class AdjustTimeScale : MonoBehaviour
             if (Time.timeScale < 1.0f)
             {
                 // Steps by 0.1 only while below 1, so scrolling up stops near 1.
-                Time.timeScale = Time.timeScale += 0.1f;
+                Time.timeScale += 0.1f;
             }
 
             // The physics step follows the scale: at 0.5, fixedDeltaTime is 0.02 × 0.5 = 0.01.
@@ -34,7 +34,7 @@ public class AdjustTimeScale : MonoBehaviour
             // Lowered only while above 0.15 (0.2 less float rounding), so the scale bottoms out near 0.1.
             if (Time.timeScale > 0.15f)
             {
-                Time.timeScale = Time.timeScale -= 0.1f;
+                Time.timeScale -= 0.1f;
             }
 
             Time.fixedDeltaTime = (0.02f * Time.timeScale);

@@ -86,7 +86,7 @@ public class CameraZoneManagerForMove : MonoBehaviour
         if (!other.CompareTag("Player")) return;
 
         // ここではゾーンを特定できないため、実際の切り替えは CameraZoneReporter から行う
-        int index = FindZoneIndexFromCollider(null);
+        FindZoneIndexFromCollider(null);
     }
 
     // =========================================================

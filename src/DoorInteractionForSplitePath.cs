@@ -82,7 +82,7 @@ public class DoorInteractionForSplitePath : MonoBehaviour
 
 
         // このオブジェクトとターゲットオブジェクトの位置ベクトル
-        Vector3 toTargetVector = new Vector3(transform.position.x - targetObject.position.x, 0, transform.position.z - targetObject.position.z).normalized; ;
+        Vector3 toTargetVector = new Vector3(transform.position.x - targetObject.position.x, 0, transform.position.z - targetObject.position.z).normalized;
 
         // 角度を求める
         bool isForwardEnough = Mathf.Abs(Vector3.SignedAngle(forwardDirection, toTargetVector, Vector3.up)) <= maxAngle;

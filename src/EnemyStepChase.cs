@@ -190,9 +190,6 @@ public class EnemyStepChase : MonoBehaviour
         }
 
         agent.isStopped = false;
-        agent.speed = agent.speed;
-        agent.acceleration = agent.acceleration;
-        agent.angularSpeed = agent.angularSpeed;
 
         agent.SetDestination(targetPos);
 

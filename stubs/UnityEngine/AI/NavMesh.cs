@@ -6,7 +6,6 @@ namespace UnityEngine.AI
     {
         [SerializeField] float m_Speed = 3.5f;
         [SerializeField] float m_Acceleration = 8f;
-        [SerializeField] float m_AngularSpeed = 120f;
         [SerializeField] float m_StoppingDistance;
         [SerializeField] bool m_UpdateRotation = true;
         bool m_HasPath;
@@ -22,12 +21,6 @@ namespace UnityEngine.AI
         {
             get => m_Acceleration;
             set => m_Acceleration = value;
-        }
-
-        public float angularSpeed
-        {
-            get => m_AngularSpeed;
-            set => m_AngularSpeed = value;
         }
 
         public float stoppingDistance
