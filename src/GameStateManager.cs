@@ -105,8 +105,8 @@ public class GameStateManager : MonoBehaviour
         // The int overload of Random.Range excludes the upper bound, so heal is 1 to 4.
         int heal = UnityEngine.Random.Range(1, 5); // 1〜4
 
-        // Capped at 5, matching MaxHp. From 3, a roll of 4 gives 5, not 7.
-        playerHp = Mathf.Clamp(playerHp + heal, 0, 5);
+        // Capped at MaxHp. From 3, a roll of 4 gives 5, not 7.
+        playerHp = Mathf.Clamp(playerHp + heal, 0, MaxHp);
 
         afterHp = playerHp;
     }
@@ -157,7 +157,7 @@ public class GameStateManager : MonoBehaviour
 
         int before = playerHp;
         // HP never drops below 0. From 1, a damage of 3 gives 0.
-        playerHp = Mathf.Clamp(playerHp - damage, 0, 5);
+        playerHp = Mathf.Clamp(playerHp - damage, 0, MaxHp);
 
         return new DamageResult
         {

@@ -51,7 +51,7 @@ public class SaveManager : MonoBehaviour
         sound.Play();
 
         StartCoroutine(SaveCoroutine());
-        Instantiate(savingImage, new Vector3(0,0,0) ,Quaternion.identity);
+        Instantiate(savingImage, Vector3.zero ,Quaternion.identity);
     }
 
     System.Collections.IEnumerator SaveCoroutine()
