@@ -62,7 +62,7 @@ public class CRI_SFXManager : MonoBehaviour
 
     //BGMを徐々に止める
     //指定したAISAC［フェード前（100）からフェード後（0）までの時間］
-    public void FadeOutBGM(int num, float fadeInSec)
+    public void FadeOutBGM(int num, float fadeOutSec)
     {
         // bgm and me hold the last source touched, so a tween that is still running drives
         // whichever source was chosen most recently.
@@ -75,7 +75,7 @@ public class CRI_SFXManager : MonoBehaviour
         iTween.ValueTo(gameObject, iTween.Hash(
             "from", 100,
             "to", 0,
-            "time", fadeInSec,
+            "time", fadeOutSec,
             "onupdate", "OnUpdateValue2",
             "easeType", iTween.EaseType.easeInOutSine
         ));
@@ -105,7 +105,7 @@ public class CRI_SFXManager : MonoBehaviour
 
     //MEを徐々に止める
     //指定したAISAC［フェード前（100）からフェード後（0）までの時間］
-    public void FadeOutMe(int num, float fadeInSec)
+    public void FadeOutMe(int num, float fadeOutSec)
     {
         me = MEs[num];
 
@@ -116,7 +116,7 @@ public class CRI_SFXManager : MonoBehaviour
         iTween.ValueTo(gameObject, iTween.Hash(
             "from", 100,
             "to", 0,
-            "time", fadeInSec,
+            "time", fadeOutSec,
             "onupdate", "OnUpdateValue",
             "easeType", iTween.EaseType.easeInOutSine
         ));

@@ -61,7 +61,7 @@ public class DynamicBonePlaneCollider : DynamicBoneColliderBase
 		{
 			Gizmos.color = Color.magenta;
 		}
-		Vector3 vector = transform.TransformPoint(m_Center);
-		Gizmos.DrawLine(vector, vector + m_Plane.normal);
+		Vector3 point = transform.TransformPoint(m_Center);
+		Gizmos.DrawLine(point, point + m_Plane.normal);
 	}
 }
