@@ -14,7 +14,7 @@ public class AlternatingBatSwing : MonoBehaviour
     [Tooltip("上下ランダム幅（Normal / Top / Bottom 共通）")]
     public float verticalRandom = 10f;
 
-    // ★ Top / Bottom 専用の開始角度
+    // Top / Bottom 専用の開始角度
     [Header("上下スイング開始角")]
     public float topStartAngle = 40f;
     public float bottomStartAngle = -40f;
@@ -40,7 +40,7 @@ public class AlternatingBatSwing : MonoBehaviour
     public SwingMode swingMode = SwingMode.Normal;
 
     // =============================
-    // 攻撃判定（既存）
+    // 攻撃判定
     // =============================
     [Header("攻撃判定")]
     public BoxCollider colliderZone;
@@ -49,7 +49,7 @@ public class AlternatingBatSwing : MonoBehaviour
     public bool hitOncePerSwing = true;
 
     // =============================
-    // 攻撃判定（安定化・追加）
+    // 攻撃判定（安定化）
     // =============================
     [Header("攻撃判定（安定化）")]
     public int hitCheckCount = 3;
@@ -63,7 +63,7 @@ public class AlternatingBatSwing : MonoBehaviour
     private int hitChecksDone = 0;
 
     // =============================
-    // ヒットエフェクト（既存）
+    // ヒットエフェクト
     // =============================
     [Header("ヒットエフェクト")]
     public GameObject hitSparkPrefab;
@@ -229,7 +229,7 @@ public class AlternatingBatSwing : MonoBehaviour
         Vector3 halfExtent = Vector3.Scale(colliderZone.size * 0.5f, colliderZone.transform.lossyScale);
         Quaternion orientation = colliderZone.transform.rotation;
 
-        // ★ 重要：Trigger敵も当てる（ベタ踏みの当たり減を防止）
+        // Trigger敵も当てる（ベタ踏みの当たり減を防止）
         Collider[] hits = Physics.OverlapBox(
             center,
             halfExtent,
@@ -245,7 +245,7 @@ public class AlternatingBatSwing : MonoBehaviour
             if (damageable == null)
                 continue;
 
-            // ★ IDamageable を実装している MonoBehaviour の GameObject で判定
+            // IDamageable を実装している MonoBehaviour の GameObject で判定
             var target = ((MonoBehaviour)damageable).gameObject;
             // Keyed by the owner object, so several colliders of one enemy count as one hit.
             int enemyId = target.GetInstanceID();

@@ -80,7 +80,7 @@ public class CameraZoneManagerForMove : MonoBehaviour
     }
 
 
-    // ★ OnTriggerEnter だけで反応（確実にタグ判定も入れる）
+    // OnTriggerEnter だけで反応（確実にタグ判定も入れる）
     private void OnTriggerEnter(Collider other)
     {
         if (!other.CompareTag("Player")) return;

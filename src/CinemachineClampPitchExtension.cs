@@ -20,7 +20,7 @@ public class CinemachineClampPitchExtension : CinemachineExtension
 
         Vector3 eulerAngles = state.RawOrientation.eulerAngles;
 
-        // ★ ここでX角度を -180〜180 に正規化する
+        // ここでX角度を -180〜180 に正規化する
         float pitch = eulerAngles.x;
         // Unity reports pitch in 0 to 360; mapping above 180 to negative gives a signed angle, so
         // 350 becomes -10 before clamping.

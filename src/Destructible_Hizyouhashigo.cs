@@ -82,7 +82,7 @@ public class Destructible_Hizyouhashigo : MonoBehaviour, IDamageable
             }
 
 
-            // ★ここで Fungus の会話スタート
+            // ここで Fungus の会話スタート
             StartDeathConversation();
 
 
@@ -107,7 +107,7 @@ public class Destructible_Hizyouhashigo : MonoBehaviour, IDamageable
                 Debug.LogWarning(name + ": CriAtomSource が見つかりません。");
             }
 
-            // ★ ここで「死亡済み」を記録 ★
+            // ここで「死亡済み」を記録
             GameStateManager.I?.MarkEnemyKilled(enemyId);
         }
 

@@ -78,7 +78,7 @@ public class Destructible_torabasami : MonoBehaviour, IDamageable
                 Debug.LogWarning(name + ": CriAtomSource が見つかりません。");
             }
 
-            // ★ ここで「死亡済み」を記録 ★
+            // ここで「死亡済み」を記録
             GameStateManager.I?.MarkEnemyKilled(enemyId);
         }
     }

@@ -43,7 +43,7 @@ public class ITweenCameraMover : MonoBehaviour
             )
         );
 
-        // 回転（要らない場合はこのブロックを丸ごと削除してOK）
+        // 回転
         iTween.RotateTo(
             gameObject,
             iTween.Hash(

@@ -61,7 +61,7 @@ public class RawImageVideoController : MonoBehaviour
         {
             hasStarted = true;
 
-            // ★ 動画再生開始と同時に音を鳴らす
+            // 動画再生開始と同時に音を鳴らす
             if (criAtomSource != null)
             {
                 criAtomSource.Play();

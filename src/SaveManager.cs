@@ -82,7 +82,7 @@ public class SaveManager : MonoBehaviour
         data.dateTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         data.screenshotPath = path;
 
-        // ★★★ ここが重要（locationId を保存） ★★★
+        // locationId を保存
         data.locationId = SceneManager.GetActiveScene().name;
 
         list.saves.Add(data);
