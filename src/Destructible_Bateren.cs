@@ -1,4 +1,3 @@
-using NaughtyWaypointSystem;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.AI;

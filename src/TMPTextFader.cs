@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using TMPro;
-using UnityEngine.Playables;
 using CriWare; //ADX2の再生
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using TMPro;
 using Fungus;
-using UnityEngine.Playables;
 
 public class TypewriterFadeTMP : MonoBehaviour
 {

@@ -14,11 +14,3 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = Host.activeScene };
     }
 }
-
-namespace UnityEngine.Playables
-{
-    // Imported by four scripts that use none of its types.
-    internal static class PlayablesNamespace
-    {
-    }
-}
